@@ -10,7 +10,6 @@ using Srednicomierz.Log;
 using Srednicomierz.ROD;
 using Melvavan.Controls;
 using Resco.Controls.AdvancedList;
-using Resco.Controls.CommonControls;
 
 namespace Srednicomierz
 {
