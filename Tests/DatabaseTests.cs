@@ -13,8 +13,7 @@ namespace Tests
 
         public DatabaseTests()
         {
-            _dir = Brakarz.Install("CREATE TABLE Lesniczy (Id INTEGER, Operator TEXT)", "INSERT INTO Lesniczy VALUES (1, 'jan')");
-            Database.GetInstance.CloseConnection();
+            _dir = Brakarz.Install("INSERT INTO Lesniczy VALUES (1, 'jan')");
             _db = Database.GetInstance;
             _db.OpenConnection(Brakarz.DbFile);
         }

@@ -170,7 +170,8 @@ namespace System.Data.SqlServerCe
             set
             {
                 _transaction = value;
-                Inner.Transaction = value == null ? null : value.Inner;
+                if (value != null || Inner.Connection != null)
+                    Inner.Transaction = value == null ? null : value.Inner;
             }
         }
 
@@ -225,6 +226,16 @@ namespace System.Data.SqlServerCe
         public bool Read()
         {
             return SqlCeException.Wrap(() => _inner.Read());
+        }
+
+        public int FieldCount
+        {
+            get { return _inner.FieldCount; }
+        }
+
+        public string GetName(int ordinal)
+        {
+            return _inner.GetName(ordinal);
         }
 
         public object GetValue(int ordinal)
