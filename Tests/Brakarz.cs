@@ -30,6 +30,31 @@ namespace Tests
             return dir;
         }
 
+        /// <summary>
+        /// The caliper's memory, Caliper.sdf, in a new folder that Settings.DEVICE_IMPORT_DIRECTORY
+        /// names.
+        /// </summary>
+        public static string Device(params string[] sql)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "caliper-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Melvavan.Core.Settings.DEVICE_IMPORT_DIRECTORY = dir;
+            string file = Path.Combine(dir, Srednicomierz.Caliper.DEVICE_FILE);
+            Execute(file, File.ReadAllText("caliper.sql"));
+            Execute(file, sql);
+            return file;
+        }
+
+        public static object DeviceScalar(string file, string sql)
+        {
+            using (var con = new SqliteConnection("Data Source=" + file))
+            {
+                con.Open();
+                using (var cmd = new SqliteCommand(sql, con))
+                    return cmd.ExecuteScalar();
+            }
+        }
+
         public static void Execute(string file, params string[] sql)
         {
             using (var con = new SqliteConnection("Data Source=" + file))
@@ -43,12 +68,7 @@ namespace Tests
 
         public static object Scalar(string dir, string sql)
         {
-            using (var con = new SqliteConnection("Data Source=" + Path.Combine(dir, DbFile)))
-            {
-                con.Open();
-                using (var cmd = new SqliteCommand(sql, con))
-                    return cmd.ExecuteScalar();
-            }
+            return DeviceScalar(Path.Combine(dir, DbFile), sql);
         }
     }
 }

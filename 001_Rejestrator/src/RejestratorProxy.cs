@@ -310,6 +310,21 @@ namespace Rejestrator
             return ScalarInt("SELECT Id FROM Zespol WHERE Nazwa = @p0", name);
         }
 
+        public int? GetAssortmentId(string kod)
+        {
+            return ScalarInt("SELECT Id FROM Sortyment WHERE Kod = @p0", kod);
+        }
+
+        public int? GetDiameterKindId(string kod)
+        {
+            return ScalarInt("SELECT Id FROM Rodzaj_srednicy WHERE Kod = @p0", kod);
+        }
+
+        public int? GetDamageId(string kod)
+        {
+            return ScalarInt("SELECT Id FROM Uszkodzenie WHERE Kod = @p0", kod);
+        }
+
         /// <summary>
         /// Kod uwagi o danym opisie albo tekst "null", gdy jej nie ma.
         /// </summary>

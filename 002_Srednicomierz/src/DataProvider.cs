@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using Rejestrator;
-using Melvavan.Core.Bledy;
 using Srednicomierz.Wydruki;
 using Srednicomierz.ROD;
-using Srednicomierz.SDF;
 
 namespace Srednicomierz
 {

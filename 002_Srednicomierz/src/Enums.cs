@@ -12,7 +12,8 @@ namespace Srednicomierz
         WK,
         DZ,
         DG,
-        BRAK
+        BRAK,
+        W
     }
 
     /// <summary>

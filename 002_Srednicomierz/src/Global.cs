@@ -57,9 +57,9 @@ namespace Srednicomierz
 
         public static string ApplicationPath
         {
-            // CodeBase is the assembly path, so GetDirectoryName gives the folder holding the
+            // CodeBase is the assembly's URI, so its local path gives the folder holding the
             // executable.
-            get { return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase); }
+            get { return Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath); }
         }
 
         public static string CurrentUser { get; set; }

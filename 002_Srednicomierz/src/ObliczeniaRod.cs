@@ -1003,6 +1003,8 @@ namespace Srednicomierz
                         wysokosc1 = Convert.ToInt32(p10.Ilosc);
                     }
 
+                    // The lookup sets gDic's species and kind, which the volume of this piece reads.
+                    int? gatunek = gDic.Id(p10.Gatunek);
                     int masa = Masa(dlugoscFinal, szerokosc1, wysokosc1, p10.RodzajSrednicy, sortRod, gDic);
                     masaMain = masaMain + masa;
 
@@ -1013,8 +1015,6 @@ namespace Srednicomierz
                         wysokosc1 = szerokosc1;
                         szerokosc1 = 0;
                     }
-
-                    int? gatunek = gDic.Id(p10.Gatunek);
 
                     if (gatunek == null)
                     {

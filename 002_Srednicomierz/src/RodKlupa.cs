@@ -3,8 +3,6 @@ using System.Data.SqlServerCe;
 
 
 using log4net;
-using OpenNETCF.Desktop.Communication;
-using OpenNETCF.Threading;
 
 using Srednicomierz.Log;
 using Srednicomierz.ROD;

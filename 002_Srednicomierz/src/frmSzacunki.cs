@@ -12,7 +12,6 @@ using ImageButton = Resco.Controls.OutlookControls.ImageButton;
 
 using CF = Melvavan.Core.Settings;
 
-using Melvavan.Utils;
 
 
 using Srednicomierz.Pomiary;
@@ -20,7 +19,6 @@ using System.Diagnostics;
 using Rejestrator;
 using System.Reflection.Emit;
 using Srednicomierz.Wydruki;
-using Srednicomierz.RBL;
 
 namespace Srednicomierz
 {

@@ -55,5 +55,10 @@ namespace Srednicomierz.Bledy.BledyRod
 				throw;
 			}
 		}
+
+		public override string ToString()
+		{
+			return CAPTION;
+		}
 	}
 }

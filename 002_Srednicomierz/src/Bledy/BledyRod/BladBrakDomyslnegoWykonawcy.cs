@@ -13,5 +13,10 @@ namespace Srednicomierz.Bledy.BledyRod
 		{
 
 		}
+
+		public override string ToString()
+		{
+			return CAPTION;
+		}
 	}
 }

@@ -1,6 +1,5 @@
 namespace Srednicomierz.Bledy.BledyRod
 {
-    using Srednicomierz.Drzewo;
 
     class BladSortymentPM : BladSortyment
     {

@@ -1,4 +1,3 @@
-using MelvavanDatabase;
 
 namespace Srednicomierz.Bledy.BledyRod
 {

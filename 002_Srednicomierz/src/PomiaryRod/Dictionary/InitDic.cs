@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Melvavan.Core;
-using Srednicomierz.PomiaryRod.Properties;
 using Rejestrator;
 using Srednicomierz.PomiaryRod;
 
