@@ -150,7 +150,6 @@ namespace Srednicomierz
 
             string com = Melvavan.Core.Settings.PRINTER_COM;
             var baud = Melvavan.Core.Settings.PRINTER_BAUD;
-            int interspace = Melvavan.Core.Settings.HEIGHT_CONTROLS;
 
             printerPort.PortName = com;
             printerPort.BaudRate = baud;
@@ -1259,6 +1258,7 @@ namespace Srednicomierz
         private Resco.Controls.OutlookControls.ToolTip toolTip;
         private System.Windows.Forms.Panel panGrid;
         private System.Windows.Forms.MenuItem cmdConfig;
+        private System.Windows.Forms.MenuItem cmdAbout;
         private System.IO.Ports.SerialPort printerPort;
         private System.Windows.Forms.MenuItem miPrint;
         private System.Windows.Forms.MenuItem miPrintErrors;
@@ -1332,6 +1332,7 @@ namespace Srednicomierz
             this.menuItem5 = new System.Windows.Forms.MenuItem();
             this.menuItem6 = new System.Windows.Forms.MenuItem();
             this.cmdConfig = new System.Windows.Forms.MenuItem();
+            this.cmdAbout = new System.Windows.Forms.MenuItem();
             this.cmdPokazBledy = new Resco.Controls.OutlookControls.ImageButton();
             this.cmdKorygujAdres = new Resco.Controls.OutlookControls.ImageButton();
             this.cmdZapiszSztuki = new Resco.Controls.OutlookControls.ImageButton();
@@ -1404,6 +1405,7 @@ namespace Srednicomierz
             this.MenuItem1.MenuItems.Add(this.MenuItem2);
             this.MenuItem1.MenuItems.Add(this.miPrint);
             this.MenuItem1.MenuItems.Add(this.cmdConfig);
+            this.MenuItem1.MenuItems.Add(this.cmdAbout);
             this.MenuItem1.Text = "Menu";
             // 
             // cmdClose
@@ -1485,6 +1487,11 @@ namespace Srednicomierz
             // cmdConfig
             // 
             this.cmdConfig.Text = "Konfiguracja";
+            // 
+            // cmdAbout
+            // 
+            this.cmdAbout.Text = "O programie";
+            this.cmdAbout.Click += new System.EventHandler(this.cmdAbout_Click);
             // 
             // cmdPokazBledy
             // 
