@@ -112,6 +112,30 @@ namespace Tests
         }
 
         [Fact]
+        public void RodListPrintsItsPositionsWithTheForestDistrict()
+        {
+            var rows = new List<RodLista> { new RodLista(1, "7", Abc, 3, false, "IA", "R", false, true, "2", "1.0", "Sprzedaż", "R") };
+            string printed = Print(p => p.PrintRod(rows, "D\u0105browa"));
+            Assert.Contains("Lista ROD-\u00a2w", printed);
+            Assert.Contains("Le\u009enictwo: D\u0086browa", printed);
+            Assert.Contains("|123   -a   -05|    3|           7|       IA|", printed);
+        }
+
+        [Fact]
+        public void RodItemsPrintEachPieceWithItsContractor()
+        {
+            var obszar = new ObszarRod(Abc, StandingTreesStatus.R);
+            var pieces = new List<PiersnicaRod>
+            {
+                new PiersnicaRod(ref obszar, "WA0", "SO", 500, 300, 340, "bk", new List<BladBase>(), 1234, StandingTreesStatus.R, obszar.Oid, "", 0, 1, "", 5, false, new List<Artykul>(), null)
+            };
+            string printed = Print(p => p.PrintRodItem(pieces, "D\u0105browa", Abc));
+            Assert.Contains("Adres le\u009eny: " + Abc, printed);
+            Assert.Contains("|   123/4|   SO|  WA0|", printed);
+            Assert.Contains("|   bk|  34|                   ZUL|", printed);
+        }
+
+        [Fact]
         public void AddressCorrectorAcceptsOnlyAnAddressOfTheDatabase()
         {
             var form = new FormAddressCorrector(null, "") { Oddzial = "123", Pododdzial = "a", Wydzielenie = "05" };

@@ -17,7 +17,7 @@ namespace Tests
         public RodTests()
         {
             _dir = Brakarz.Install(
-                "INSERT INTO Obszar VALUES (1, 'ABC', '12', 5, 'SO', 30)",
+                "INSERT INTO Obszar VALUES (1, 'ABC', '12', 5, 'SO', 30), (2, 'ABC', '12', 6, 'SO', 30)",
                 "INSERT INTO Plan_pozycja VALUES (7, 'ABC', '12', '05', 'IA', 'R', '2', '1.0', 3)",
                 "INSERT INTO Kierunek_przychodu VALUES (3, 'Sprzedaż')",
                 "INSERT INTO Sortyment VALUES (1, 'WA0', 1, 0), (2, 'S2A', 0, 0), (3, 'S4', 0, 1)",
@@ -28,10 +28,11 @@ namespace Tests
                 "INSERT INTO Lesniczy VALUES (8, 'jan')",
                 "INSERT INTO Konfiguracja VALUES (0)");
             _device = Brakarz.Device(
-                "INSERT INTO AreaHarvested VALUES (1, 'ABC   12  05'), (2, 'XYZ   1   01')",
+                "INSERT INTO AreaHarvested VALUES (1, 'ABC   12  05'), (2, 'XYZ   1   01'), (3, 'ABC   12  06')",
                 "INSERT INTO RecordHarvested VALUES (1234, 1, 0, 10, 0, 'SO', 'WA0', 500, 300, 340, 'bk', '', 0, '', 1)",
                 "INSERT INTO RecordHarvested VALUES (1245, 1, 0, 10, 0, 'SO', 'S2A', 250, 20, 100, '', '', 1, '', 1)",
                 "INSERT INTO RecordHarvested VALUES (1256, 1, 0, 10, 0, 'BK', 'S4', 100, 110, 200, '', '', 1, '', 1)",
+                "INSERT INTO RecordHarvested VALUES (1278, 3, 0, 10, 0, 'SO', 'S2A', 250, 20, 100, '', '', 1, '', 1)",
                 "INSERT INTO RecordHarvested VALUES (1267, 2, 0, 10, 0, 'SO', 'WA0', 200, 300, 340, 'bk', '', 0, '', 1)");
             Global.CurrentUser = "jan";
             _oblicz = new ObliczeniaRod();
@@ -60,6 +61,21 @@ namespace Tests
             Assert.Contains(Piece(1267).Bledy, b => b is BladAdres);
             Assert.DoesNotContain(Piece(1234).Bledy, b => b is BladAdres);
             Assert.Equal("123/4", Piece(1234).FormattedId);
+        }
+
+        [Fact]
+        public void DirectionOfIncomeTakesItsErrorOffThePiecesAndTheRowsFlag()
+        {
+            Assert.DoesNotContain(Piece(1234).Bledy, b => b is BladKierunekPrzychodu);
+            Assert.False(_oblicz.ListaRod.Single(r => r.AdresLesny == Abc).Bledny);
+
+            RodLista row = _oblicz.ListaRod.Single(r => r.AdresLesny == "ABC   -12  -06");
+            Assert.True(row.Bledny);
+            Assert.Contains(Piece(1278).Bledy, b => b is BladKierunekPrzychodu);
+            row.KierPrzychodu = "Sprzedaż";
+            Assert.Empty(Piece(1278).Bledy);
+            Assert.False(Piece(1278).Bledny);
+            Assert.False(row.Bledny);
         }
 
         [Fact]

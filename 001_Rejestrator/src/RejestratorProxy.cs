@@ -421,6 +421,15 @@ namespace Rejestrator
             return Db.ExecuteReader(Command("SELECT Mala, Mala_szerokosc, Srednia, Srednia_szerokosc, Duza, Duza_szerokosc FROM Drukarka WHERE Nazwa = @p0", printer_name));
         }
 
+        /// <summary>
+        /// Nazwa leśnictwa; pusta, gdy jej nie ma.
+        /// </summary>
+        public string GetForestDistrict()
+        {
+            DataTable t = Db.GetDataTable(RegisterSqls.SELECT_FROM_LESNICTWO);
+            return t.Rows.Count == 0 ? string.Empty : Convert.ToString(t.Rows[0]["Lesnictwo"]);
+        }
+
         public string GetContractorName(int id)
         {
             DataTable t = Db.GetDataTable(string.Format(RegisterSqls.SELECT_FROM_WYKONAWCA, id));

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Windows.Forms;
 
 namespace Srednicomierz
 {
@@ -38,9 +39,8 @@ namespace Srednicomierz
             if (!TransferOk)
                 return;
 
-            if (rodzaj == RodzajDanych.Szacunki)
-                using (var lista = new frmSzacunki(this))
-                    lista.ShowDialog();
+            using (Form lista = rodzaj == RodzajDanych.Szacunki ? (Form)new frmSzacunki(this) : new frmRod(this))
+                lista.ShowDialog();
         }
 
         public void ZmienRokRaptularzy(int rok)

@@ -110,8 +110,21 @@ namespace Srednicomierz
             }
         }
 
+        /// <summary>
+        /// A row with a direction of income takes that error off the pieces of its Oid; their
+        /// change handler then sets the flags of the rows and the area.
+        /// </summary>
         private void RodLista_UpdateHadleChanged(object sender, UpdatePiersnicaRodEventArgs updatePiersnicaRodEventArgs)
         {
+            if (string.IsNullOrEmpty(((RodLista)sender).KierPrzychodu))
+                return;
+
+            foreach (PiersnicaRod piersnicaRod in _lstRodPiersnica.Where(p => p.Oid == updatePiersnicaRodEventArgs.Oid).ToList())
+            {
+                BladBase blad = piersnicaRod.Bledy.FirstOrDefault(b => b is BladKierunekPrzychodu);
+                if (blad != null)
+                    piersnicaRod.Bledy.Remove(blad);
+            }
         }
 
         private void Clear(enumOperacjaRod operacja)
@@ -638,6 +651,13 @@ namespace Srednicomierz
             }
 
             _lstRodLista = wynik;
+
+            // A direction that a row already has, from its plan position, counts at once.
+            foreach (RodLista rodLista in _lstRodLista)
+            {
+                rodLista.UpdateHadleChanged += RodLista_UpdateHadleChanged;
+                RodLista_UpdateHadleChanged(rodLista, new UpdatePiersnicaRodEventArgs(rodLista.Oid));
+            }
 
             return _lstRodLista;
         }

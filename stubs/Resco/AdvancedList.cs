@@ -360,6 +360,7 @@ namespace Resco.Controls.AdvancedList
             DataRows = new RowCollection(this);
             Templates = new TemplateCollection();
             SelectedTemplateIndex = 1;
+            Font = new Font(FontFamily.GenericSansSerif, 7F);
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.AllPaintingInWmPaint | ControlStyles.Selectable, true);
             _scroll.ValueChanged += (s, e) => Invalidate();
             Controls.Add(_scroll);
@@ -508,11 +509,12 @@ namespace Resco.Controls.AdvancedList
         {
             Focus();
             base.OnMouseDown(e);
-            if (e.Button != MouseButtons.Left) return;
+            // The right button chooses the row too, before its context menu opens.
+            if (e.Button != MouseButtons.Left && e.Button != MouseButtons.Right) return;
             if (e.Y < HeaderHeight)
             {
                 foreach (Cell cell in TemplateOf(HeaderRow, false).CellTemplates)
-                    if (CellBounds(cell, 0, 0).Contains(e.Location) && HeaderClick != null)
+                    if (CellBounds(cell, 0, 0).Contains(e.Location) && HeaderClick != null && e.Button == MouseButtons.Left)
                         HeaderClick(this, new CellEventArgs(cell));
                 return;
             }
