@@ -114,11 +114,12 @@ namespace Srednicomierz
         public bool RemoveHarvested(string adres, int statusRP, int sztukaStos)
         {
             var ids = new List<int>();
+            List<uint> areas = AreaIds(adres);
             foreach (var record in _harvestedRecords)
             {
                 string s = record.Value.Assortment.Trim().ToLower();
                 int kind = s.StartsWith("w") || s == "s3b" || s == "s10" || s == "s11" ? 0 : 1;
-                if (record.Value.Status == statusRP && kind == sztukaStos && AreaIds(adres).Contains(record.Key))
+                if (record.Value.Status == statusRP && kind == sztukaStos && areas.Contains(record.Key))
                     ids.Add(record.Value.Id);
             }
             if (!Open())

@@ -30,7 +30,6 @@ namespace Srednicomierz
         public string Uwaga { get; private set; }
         public int? IdWykonawcy { get; private set; }
         public bool Zapisano { get; set; }
-        public List<Artykul> Artykuly { get; private set; }
         public Artykul WybranyArtykul { get; set; }
         public BledyRod Bledy { get; private set; }
         public bool Bledny { get; private set; }
@@ -64,7 +63,6 @@ namespace Srednicomierz
             Uwaga = uwaga;
             IdWykonawcy = idWykonawcy;
             Zapisano = zapisano;
-            Artykuly = artykuly;
             WybranyArtykul = wybranyArtykul;
 
             Bledy = new BledyRod();
