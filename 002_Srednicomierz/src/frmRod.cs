@@ -137,7 +137,7 @@ namespace Srednicomierz
         {
             string path = _taxapp.ObliczRod.UtworzPlikHTMLBledow(new List<int> { Wybrana.Oid });
             if (path != null)
-                Process.Start(path, "");
+                Process.Start("xdg-open", path);
         }
 
         private void mnuKierunekPozycja_Click(object sender, EventArgs e)

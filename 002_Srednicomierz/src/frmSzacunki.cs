@@ -1060,7 +1060,7 @@ namespace Srednicomierz
 
         /// <summary>
         /// Generates an HTML error report for the selected address and activity and opens it
-        /// through the shell. A null path means nothing is opened.
+        /// with the system's viewer (xdg-open). A null path means nothing is opened.
         /// </summary>
         private void PokazBledy()
         {
@@ -1076,7 +1076,7 @@ namespace Srednicomierz
                 pathreport = _taxapp.Oblicz.UtworzPlikHTMLBledow(adres_lesny, gr_czyn);
                 if (pathreport != null)
                 {
-                    Process.Start(pathreport, "");
+                    Process.Start("xdg-open", pathreport);
                 }
                 Cursor.Current = Cursors.Default;
             }
