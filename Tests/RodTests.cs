@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Srednicomierz;
 using Srednicomierz.Bledy.BledyRod;
 using Xunit;
@@ -93,6 +94,35 @@ namespace Tests
             Assert.Equal(0L, Brakarz.DeviceScalar(_device, "SELECT Count(*) FROM AreaHarvested WHERE Id = 1"));
             Assert.DoesNotContain(_oblicz.ListaRod, r => r.AdresLesny == Abc);
             Assert.DoesNotContain(_oblicz.ListaPiersnic, p => p.AdresLesny == Abc);
+        }
+
+        /// <summary>
+        /// Saves a row as frmRod does; a timer closes the message box that a refused save shows.
+        /// </summary>
+        private bool Save(RodLista row)
+        {
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close(); };
+                timer.Start();
+                row.Aktywny = true;
+                bool saved = _oblicz.DodajSztuki(row.Oid, row.NrPozPlanu, true);
+                row.Aktywny = false;
+                return saved;
+            }
+        }
+
+        [Fact]
+        public void ARefusedSaveLeavesNoOpenTransactionForTheNextSave()
+        {
+            // ABC-12-06 has no plan position, so no difficulty degree either
+            Assert.False(Save(_oblicz.ListaRod.Single(r => r.AdresLesny == "ABC   -12  -06")));
+            Assert.True(Save(_oblicz.ListaRod.Single(r => r.AdresLesny == Abc)));
+
+            Assert.Equal(3L, Brakarz.Scalar(_dir, "SELECT Ilosc FROM Rod WHERE Nr_poz_planu = 7"));
+            Assert.Equal(3L, Brakarz.Scalar(_dir, "SELECT Count(*) FROM Rod_pozycja"));
+            Assert.Equal(3L, Brakarz.Scalar(_dir, "SELECT Count(*) FROM Zakres"));
+            Assert.Equal(1L, Brakarz.DeviceScalar(_device, "SELECT Count(*) FROM RecordHarvested WHERE Areaid = 3"));
         }
 
         [Fact]

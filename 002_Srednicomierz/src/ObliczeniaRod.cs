@@ -936,15 +936,17 @@ namespace Srednicomierz
                     stT = rodLista.StTrudnosci;
                     wspl = rodLista.WsplZwieksz;
                     kierp = rodLista.KierPrzychodu;
-                    // Returning here happens inside an open transaction without a rollback. Any
-                    // header already written by an earlier pass stays pending.
+                    // A refused save rolls back its transaction, with any header an earlier pass
+                    // wrote, so that later saves do not run inside it.
                     if (stT == string.Empty)
                     {
+                        proxy.RollbackTransaction();
                         Resco.Controls.MessageBox.MessageBoxEx.Show("Brak wartości dla stopnia trudności");
                         return false;
                     }
                     if (rodLista.NrPozPlanu == string.Empty)
                     {
+                        proxy.RollbackTransaction();
                         Resco.Controls.MessageBox.MessageBoxEx.Show("Brak wartości dla pozycji planu");
                         return false;
                     }
