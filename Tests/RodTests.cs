@@ -20,7 +20,7 @@ namespace Tests
             _dir = Brakarz.Install(
                 "INSERT INTO Obszar VALUES (1, 'ABC', '12', 5, 'SO', 30), (2, 'ABC', '12', 6, 'SO', 30)",
                 "INSERT INTO Plan_pozycja VALUES (7, 'ABC', '12', '05', 'IA', 'R', '2', '1.0', 3)",
-                "INSERT INTO Kierunek_przychodu VALUES (3, 'Sprzedaż')",
+                "INSERT INTO Kierunek_przychodu VALUES (3, 'Sprzedaż'), (4, 'Potrzeby własne')",
                 "INSERT INTO Sortyment VALUES (1, 'WA0', 1, 0), (2, 'S2A', 0, 0), (3, 'S4', 0, 1)",
                 "INSERT INTO Gatunek VALUES (1, 'SO', 0), (2, 'BK', 1)",
                 "INSERT INTO Rodzaj_srednicy VALUES (1, 'bk')",
@@ -153,6 +153,21 @@ namespace Tests
             Assert.DoesNotContain(Piece(1267).Bledy, b => b is BladAdres);
             _oblicz.DajRodLista(enumOperacjaRod.KorygowanieAdresuLesnego, null);
             Assert.Contains(_oblicz.ListaRod, r => r.Oid == Piece(1267).Oid && r.NrPozPlanu == "7");
+        }
+
+        [Fact]
+        public void ACorrectionKeepsTheOtherRowsDirectionAndKjwFlag()
+        {
+            _oblicz.ListaRod.Single(r => r.AdresLesny == Abc).KierPrzychodu = "Potrzeby własne";
+            RodLista xyz = _oblicz.ListaRod.Single(r => r.AdresLesny == Xyz);
+            _oblicz.KorygujAdresLesny(xyz.Oid, Xyz, "ABC   -12  -06", StandingTreesStatus.R, xyz.GrCzyn);
+            _oblicz.ClearData = false;
+            _oblicz.DajRodLista(enumOperacjaRod.KorygowanieAdresuLesnego, null);
+
+            // the moved WA0 piece's size error is a KJW one
+            Assert.True(_oblicz.ListaRod.Single(r => r.AdresLesny == "ABC   -12  -06").BlednyKjw);
+            Assert.True(Save(_oblicz.ListaRod.Single(r => r.AdresLesny == Abc)));
+            Assert.Equal(4L, Brakarz.Scalar(_dir, "SELECT Id_kier_przychodu FROM Rod WHERE Nr_poz_planu = 7"));
         }
 
         [Fact]

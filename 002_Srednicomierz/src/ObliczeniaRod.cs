@@ -739,6 +739,7 @@ namespace Srednicomierz
                 {
                     ro.Aktywny = rodListaO.Aktywny;
                     ro.Bledny = rodListaO.Bledny;
+                    ro.BlednyKjw = rodListaO.BlednyKjw;
                     ro.KierPrzychodu = rodListaO.KierPrzychodu;
                     ro.Kontrole = rodListaO.Kontrole;
                     ro.StTrudnosci = rodListaO.StTrudnosci;

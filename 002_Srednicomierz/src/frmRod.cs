@@ -128,6 +128,7 @@ namespace Srednicomierz
                 RodBaza pozycja = string.IsNullOrEmpty(rod.StatusBaza) ? null
                     : new RodBaza(rod.NrPozPlanu, rod.AdresLesny, rod.GrCzyn, rod.StatusBaza, rod.StTrudnosci, rod.WsplZwieksz, rod.KierPrzychodu);
                 _taxapp.ObliczRod.KorygujAdresLesny(rod.Oid, rod.AdresLesny, frm.AdresLesny, status, rod.GrCzyn);
+                _taxapp.ObliczRod.ClearData = false;
                 _taxapp.ObliczRod.DajRodLista(enumOperacjaRod.KorygowanieAdresuLesnego, pozycja);
             }
             SetData();
