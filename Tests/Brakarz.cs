@@ -23,7 +23,7 @@ namespace Tests
             Directory.CreateDirectory(dir);
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Apps\Brakarz"))
                 key.SetValue("FlashDir", dir);
-            File.Copy(typeof(PasswordEngine).Assembly.Location, "Program Files\\Lasy\\DataBaseEngine.dll", true);
+            File.Copy(typeof(PasswordEngine).Assembly.Location, "/Program Files\\Lasy\\DataBaseEngine.dll", true);
             Execute(Path.Combine(dir, DbFile), File.ReadAllText("Brakarz.sql"));
             Execute(Path.Combine(dir, DbFile), sql);
             Rejestrator.BaseManagement.Database.GetInstance.CloseConnection();

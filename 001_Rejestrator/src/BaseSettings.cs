@@ -13,9 +13,9 @@ namespace Rejestrator
         {
             try
             {
-                // The relative path is resolved against the process's current directory, not the
-                // executable's folder.
-                string path = "Program Files\\Lasy\\DataBaseEngine.dll";
+                // The register program's folder at the root of the file system, wherever the
+                // current directory is.
+                string path = Path.DirectorySeparatorChar + "Program Files\\Lasy\\DataBaseEngine.dll";
                 if (File.Exists(path))
                 {
                     Assembly assembly = Assembly.LoadFrom(new FileInfo(path).FullName);
@@ -50,7 +50,8 @@ namespace Rejestrator
                 {
                     // Returns null when FlashDir is absent; a non-string value makes the cast
                     // throw.
-                    return (string) key.GetValue("FlashDir");
+                    using (key)
+                        return (string) key.GetValue("FlashDir");
                 }
                 throw new BrakBrakarzaException("Brak zainstalowanego programu Brakarz");
             }

@@ -1,6 +1,6 @@
 // Stand-in for DataBaseEngine.dll of the forester's register program, which is not to be had
-// here. BaseSettings.CallPasswordHash loads it from "Program Files\Lasy\DataBaseEngine.dll" under
-// the current folder and calls the one public PasswordHash it finds.
+// here. BaseSettings.CallPasswordHash loads it from "/Program Files\Lasy\DataBaseEngine.dll" at
+// the root of the file system and calls the one public PasswordHash it finds.
 using System;
 using System.IO;
 using System.Security.Cryptography;

@@ -254,18 +254,23 @@ namespace System.Data.SqlServerCe
         }
     }
 
-    public class SqlCeDataAdapter
+    public class SqlCeDataAdapter : IDisposable
     {
-        private readonly SqlCeCommand _command;
+        private readonly SqliteDataAdapter _inner;
 
         public SqlCeDataAdapter(SqlCeCommand command)
         {
-            _command = command;
+            _inner = new SqliteDataAdapter(command.Inner);
         }
 
         public int Fill(DataTable table)
         {
-            return SqlCeException.Wrap(() => new SqliteDataAdapter(_command.Inner).Fill(table));
+            return SqlCeException.Wrap(() => _inner.Fill(table));
+        }
+
+        public void Dispose()
+        {
+            _inner.Dispose();
         }
     }
 }

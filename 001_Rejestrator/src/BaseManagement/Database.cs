@@ -545,9 +545,8 @@ namespace Rejestrator.BaseManagement
                 String connection = String.Format(@"Data Source={0};Password={1};Persist Security Info=True;", str, password);
 
                 _con = new SqlCeConnection(connection);
-                _con.Open();
-
                 _db = this;
+                _con.Open();
 			}
             catch (BrakBrakarzaException ex)
             {
@@ -556,6 +555,7 @@ namespace Rejestrator.BaseManagement
             }
 			catch (SqlCeException ex)
 			{
+				CloseConnection();
 				throw new SqlException(ex.Message, dbFileName);
 			}
 			catch (Exception ex)
@@ -577,7 +577,9 @@ namespace Rejestrator.BaseManagement
             SqlCeDataAdapter da = new SqlCeDataAdapter(command);
 
             DataTable data = new DataTable();
-            da.Fill(data);
+            using (command)
+            using (da)
+                da.Fill(data);
 
             return data;
         }
