@@ -57,6 +57,21 @@ namespace Tests
         }
 
         [Fact]
+        public void SettingTheBlankMaskOrEmptyTextClearsTheBox()
+        {
+            var box = new Box { Text = "1234" };
+            box.Text = "  -  ";
+            Assert.Equal("  -  ", box.Text);
+
+            box.Text = "1234";
+            box.Text = "";
+            Assert.Equal("  -  ", box.Text);
+            box.SelectionStart = 0;
+            box.Type('5');
+            Assert.Equal("5 -  ", box.Text);
+        }
+
+        [Fact]
         public void NotificationCentresInParentAndClampsAtZero()
         {
             var parent = new Panel { Size = new Size(400, 300) };

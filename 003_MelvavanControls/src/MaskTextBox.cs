@@ -93,7 +93,8 @@ namespace Melvavan.Controls
             }
             set
             {
-                if (value != null && value != string.Empty && this._mask != null && this._mask != string.Empty)
+                // An empty value fills every slot with a space, which leaves the blank mask.
+                if (value != null && this._mask != null && this._mask != string.Empty)
                 {
                     value = value.PadRight(this._mask.Length, ' ');
 
@@ -123,6 +124,10 @@ namespace Melvavan.Controls
 
                         base.Text = new string(array);
                     }
+                    else
+                    {
+                        base.Text = value;
+                    }
                 }
 
                 else if (value != null && value != string.Empty)
@@ -136,8 +141,8 @@ namespace Melvavan.Controls
                     base.Text = value;
                 }
 
-                // Clearing Text keeps the last non-empty copy in _inner_text, and the key handlers
-                // edit that copy next.
+                // Without a mask, clearing Text keeps the last non-empty copy in _inner_text; the key
+                // handlers edit that copy only while a mask is set.
                 if (base.Text != null && base.Text != string.Empty)
                 {
                     this._inner_text = base.Text;
