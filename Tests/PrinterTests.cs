@@ -48,12 +48,12 @@ namespace Tests
         /// What reaches the printer, one byte a character. The port is first opened here, so a
         /// printer that can't be reached fails the test rather than raising the warning box.
         /// </summary>
-        internal string Print(Action<Printer> print)
+        internal string Print(Action<Printer> print, Printers model = Printers.SP_2000)
         {
             var port = new SerialPort(_pty, 9600) { WriteTimeout = 2000 };
             port.Open();
             port.Close();
-            print(new Printer(port, 0, 2, 1, Printers.SP_2000, new RejestratorProxy()));
+            print(new Printer(port, 0, 2, 1, model, new RejestratorProxy()));
             Thread.Sleep(300);
             return Encoding.GetEncoding("iso-8859-1").GetString(File.ReadAllBytes(_out));
         }
@@ -109,6 +109,14 @@ namespace Tests
             Assert.Contains("Pier\u009enica poza zakresem\n\r\n\r", printed);
             Assert.Contains("Numer          Gatunek                                      \n\r", printed);
             Assert.Contains("7              SO", printed);
+        }
+
+        [Fact]
+        public void AnIsoPrinterGetsTheLettersInIso88592()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<html><body><B>Świerk śródleśny</B><BR><BR><TABLE><tr><td>7</td></tr></TABLE></body></html>");
+            Assert.Contains("\u00a6wierk \u00b6r\u00f3dle\u00b6ny", Print(p => p.PrintHTML(file), Printers.Extech_S45_iso));
         }
 
         [Fact]

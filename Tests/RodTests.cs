@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Srednicomierz;
 using Srednicomierz.Bledy.BledyRod;
@@ -34,7 +35,8 @@ namespace Tests
                 "INSERT INTO RecordHarvested VALUES (1245, 1, 0, 10, 0, 'SO', 'S2A', 250, 20, 100, '', '', 1, '', 1)",
                 "INSERT INTO RecordHarvested VALUES (1256, 1, 0, 10, 0, 'BK', 'S4', 100, 110, 200, '', '', 1, '', 1)",
                 "INSERT INTO RecordHarvested VALUES (1278, 3, 0, 10, 0, 'SO', 'S2A', 250, 20, 100, '', '', 1, '', 1)",
-                "INSERT INTO RecordHarvested VALUES (1267, 2, 0, 10, 0, 'SO', 'WA0', 200, 300, 340, 'bk', '', 0, '', 1)");
+                "INSERT INTO RecordHarvested VALUES (1267, 2, 0, 10, 0, 'SO', 'WA0', 200, 300, 340, 'bk', '', 0, '', 1)",
+                "INSERT INTO RecordHarvested VALUES (1289, 2, 0, 10, 0, 'SO', 'S3B', 100, 50, 0, 'dz', '', 1, '', 3)");
             Global.CurrentUser = "jan";
             _oblicz = new ObliczeniaRod();
             string msg = null;
@@ -60,8 +62,10 @@ namespace Tests
             Assert.True(Piece(1267).BlednyKjw);
             Assert.Contains(Piece(1267).Bledy, b => b is BladSortymentW0);
             Assert.Contains(Piece(1267).Bledy, b => b is BladAdres);
+            Assert.Contains(Piece(1289).Bledy, b => b is BladSortymentS3b);
             Assert.DoesNotContain(Piece(1234).Bledy, b => b is BladAdres);
             Assert.Equal("123/4", Piece(1234).FormattedId);
+            Assert.Equal("12    -a   -01", new ObszarRod("12-a-01", StandingTreesStatus.R).AdresLesny);
         }
 
         [Fact]
@@ -97,13 +101,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// Saves a row as frmRod does; a timer closes the message box that a refused save shows.
+        /// Saves a row as frmRod does; a timer answers No to each message box the save shows.
         /// </summary>
         private bool Save(RodLista row)
         {
             using (var timer = new Timer { Interval = 100 })
             {
-                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Close(); };
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.DialogResult = DialogResult.No; };
                 timer.Start();
                 row.Aktywny = true;
                 bool saved = _oblicz.DodajSztuki(row.Oid, row.NrPozPlanu, true);
@@ -123,6 +127,29 @@ namespace Tests
             Assert.Equal(3L, Brakarz.Scalar(_dir, "SELECT Count(*) FROM Rod_pozycja"));
             Assert.Equal(3L, Brakarz.Scalar(_dir, "SELECT Count(*) FROM Zakres"));
             Assert.Equal(1L, Brakarz.DeviceScalar(_device, "SELECT Count(*) FROM RecordHarvested WHERE Areaid = 3"));
+        }
+
+        [Fact]
+        public void AFailedCommitOrAPieceNotSavedLeavesThePiecesOnTheDevice()
+        {
+            Brakarz.Execute(Path.Combine(_dir, Brakarz.DbFile), "INSERT INTO Zakres (Numer, Nr_sztuki) VALUES ('R00009', 1245)");
+            // a reader's lock makes the commit fail
+            var inner = (Mono.Data.Sqlite.SqliteConnection)typeof(System.Data.SqlServerCe.SqlCeConnection).GetField("Inner", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Rejestrator.BaseManagement.Database.GetInstance.Connection);
+            inner.DefaultTimeout = 1;
+            using (var reader = new Mono.Data.Sqlite.SqliteConnection("Data Source=" + Path.Combine(_dir, Brakarz.DbFile)))
+            {
+                reader.Open();
+                new Mono.Data.Sqlite.SqliteCommand("BEGIN; SELECT Count(*) FROM Rod", reader).ExecuteScalar();
+                Assert.False(Save(_oblicz.ListaRod.Single(r => r.AdresLesny == Abc)));
+            }
+            Assert.Equal(3L, Brakarz.DeviceScalar(_device, "SELECT Count(*) FROM RecordHarvested WHERE Areaid = 1"));
+
+            // No to the question for 1245, whose number is in a range already: 1256 of the same
+            // kind stays with it on the device, the WA0 piece goes
+            Assert.True(Save(_oblicz.ListaRod.Single(r => r.AdresLesny == Abc)));
+            Assert.Null(Brakarz.Scalar(_dir, "SELECT Nr FROM Rod_pozycja WHERE Nr_sztuki = 1245"));
+            Assert.Equal(2L, Brakarz.DeviceScalar(_device, "SELECT Count(*) FROM RecordHarvested WHERE Areaid = 1"));
+            Assert.NotNull(Piece(1245));
         }
 
         [Fact]

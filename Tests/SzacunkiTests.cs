@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Resco.Controls.AdvancedList;
 using Srednicomierz;
 using Srednicomierz.Bledy;
 using Srednicomierz.Pomiary;
@@ -44,6 +47,10 @@ namespace Tests
             Assert.Equal(new object[] { Abc, 2, true, "IA", 100, enumCzynnosc.DODAJ_SZTUKI }, new object[] { rows[0].adres_lesny, rows[0].sztuk_S, rows[0].raptularz, rows[0].gr_czyn, rows[0].nr_raptularza, rows[0].czynnosc });
             Assert.Equal(new object[] { Xyz, null, true, enumCzynnosc.POKAZ_BLEDY }, new object[] { rows[1].adres_lesny, rows[1].id_obszaru, rows[1].bledny, rows[1].czynnosc });
             Assert.Equal("3.4", _oblicz.SrednicomierzCaliper.GetDeviceInfo().FirmwareVer);
+
+            // IVCU is a cutting-ready class too
+            Brakarz.Execute(Path.Combine(_dir, Brakarz.DbFile), "UPDATE Raptularz SET Gr_czyn = 'IVCU'");
+            Assert.Equal("IVCU", _oblicz.DajSzacunkiLista(enumOperacja.OdswiezDaneZBazy, null)[0].gr_czyn);
         }
 
         [Fact]
@@ -62,6 +69,8 @@ namespace Tests
         [Fact]
         public void CorrectingAnAddressMovesTheTreesAndTheirErrors()
         {
+            // Xyz has no R trees: correcting them moves nothing, and the P tree keeps its error
+            _oblicz.KorygujAdresLesny(Xyz, null, Abc, StandingTreesStatus.R);
             Assert.Contains("Wysokość poza zakresem", File.ReadAllText(_oblicz.UtworzPlikHTMLBledow(Xyz, null)));
             _oblicz.KorygujAdresLesny(Xyz, null, Abc, StandingTreesStatus.P);
             _oblicz.DajSzacunkiLista(enumOperacja.KorygowanieAdresuLesnego, null);
@@ -69,6 +78,42 @@ namespace Tests
             Assert.All(_oblicz.ListaPiersnic, p => Assert.Equal(Abc, p.AdresLesny));
             Assert.Null(_oblicz.UtworzPlikHTMLBledow(Xyz, null));
             Assert.Contains("Wysokość poza zakresem", File.ReadAllText(_oblicz.UtworzPlikHTMLBledow(Abc, null)));
+        }
+
+        /// <summary>
+        /// Runs a handler of the list as a click does; a timer answers Yes to each message box
+        /// and counts them.
+        /// </summary>
+        private static int Boxes(frmSzacunki form, string handler, params object[] args)
+        {
+            var answered = new HashSet<Form>();
+            using (var timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is frmSzacunki)).ToList()) { answered.Add(f); f.DialogResult = DialogResult.Yes; } };
+                timer.Start();
+                typeof(frmSzacunki).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, args);
+            }
+            return answered.Count;
+        }
+
+        [Fact]
+        public void TheListSelectsItsFirstRowAndSaysWhenNoRowIsSelectedOrASaveFails()
+        {
+            var app = new MelvavanApplication();
+            typeof(MelvavanApplication).GetProperty("Oblicz").SetValue(app, _oblicz);
+            using (var form = new frmSzacunki(app))
+            {
+                var grid = (AdvancedList)typeof(frmSzacunki).GetField("gridMain", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                Assert.Equal(Abc, ((SzacunekLista)((BoundRow)grid.SelectedRow).Data).adres_lesny);
+
+                // the question, then the failure
+                Brakarz.Execute(Path.Combine(_dir, Brakarz.DbFile), "DROP TABLE Raptularz_piersnica");
+                Assert.Equal(2, Boxes(form, "DodajSztuki", "?"));
+
+                form.SetData(enumOperacja.OdswiezDaneZBazy, null);
+                Assert.Null(grid.SelectedRow);
+                Assert.Equal(1, Boxes(form, "miPrintSumSel_Click", null, System.EventArgs.Empty));
+            }
         }
 
         [Fact]

@@ -88,6 +88,7 @@ namespace Srednicomierz
 			{
 				string msg = null;
 				threadTimer.Enabled = false;
+				progressBar.StopMarquee();
 				Cursor.Current = Cursors.Default;
 				// When the caliper never connected, the menus are re-enabled so the user can
 				// change the port or speed and retry by hand.
@@ -120,7 +121,7 @@ namespace Srednicomierz
 		}
 
 		/// <summary>
-		/// Runs on the worker thread; it only sets fields and calls the progress bar, and the timer
+		/// Runs on the worker thread; it only sets fields, and the timer stops the progress bar and
 		/// shows the result.
 		/// </summary>
 		private void ReceiveData()
@@ -164,9 +165,6 @@ namespace Srednicomierz
 			}
 			finally
 			{
-				progressBar.StopMarquee();
-				// Set in finally so the timer always sees completion, even after an exception.
-				_finished = true;
 				if(_taxapp.Oblicz != null){
 					_taxapp.Oblicz.SrednicomierzCaliper.DisconnectCaliper();
 				}
@@ -175,6 +173,9 @@ namespace Srednicomierz
 				}
 				// Overwrites any status text with the connect message, which may be null.
 				_operacja = msg;
+				// Set in finally so the timer always sees completion, even after an exception, and
+				// last, so it never acts while the caliper is still being disconnected.
+				_finished = true;
 			}
 		}
 

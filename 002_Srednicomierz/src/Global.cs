@@ -22,6 +22,11 @@ namespace Srednicomierz
         {
             return _description;
         }
+
+        public override string ToString()
+        {
+            return _description;
+        }
     }
 
     public static class Global
@@ -40,8 +45,7 @@ namespace Srednicomierz
                 var attr = mbrInfo[0].GetCustomAttributes(typeof(TAttribute), false);
                 if (attr != null && attr.Length > 0)
                 {
-                    // ToString() is used rather than Description(), so for LogCatKeyAttribute this
-                    // yields the type name unless ToString is overridden.
+                    // LogCatKeyAttribute's ToString() is its description.
                     return attr[0].ToString();
                 }
             }
@@ -83,7 +87,8 @@ namespace Srednicomierz
                     // Returns null when the key cannot be opened or created, and the empty string
                     // when the registry throws.
                     if (key != null)
-                        return (string)key.GetValue("Operator");
+                        using (key)
+                            return (string)key.GetValue("Operator");
                 }
                 catch
                 {
@@ -97,7 +102,7 @@ namespace Srednicomierz
                 try
                 {
                     var key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Apps\\Srednicomierz", true) ?? Registry.LocalMachine.CreateSubKey("SOFTWARE\\Apps\\Srednicomierz");
-                    if (key != null) key.SetValue("Operator", value);
+                    if (key != null) using (key) key.SetValue("Operator", value);
                 }
                 catch (Exception)
                 {
@@ -111,9 +116,9 @@ namespace Srednicomierz
         public static readonly List<string> Rebne = new List<string>
                                                         {
                                                             "IA", "IB", "IC", "IIA", "IIB", "IIC", "IID", "IIAU", "IIBU", "IICU", "IIDU", "IIIA", "IIIB", "IIIAU",
-                                                            "IIIBU", "IVA", "IVB", "IVC", "IVD", "IVAU", "IVBU", "VCU", "IVDU", "V",
+                                                            "IIIBU", "IVA", "IVB", "IVC", "IVD", "IVAU", "IVBU", "IVCU", "IVDU", "V",
                                                             "IAK", "IBK", "ICK", "IIAK", "IIBK", "IICK", "IIDK", "IIAUK", "IIBUK", "IICUK", "IIDUK", "IIIAK", "IIIBK", "IIIAUK",
-                                                            "IIIBUK", "IVAK", "IVBK", "IVCK", "IVDK", "IVAUK", "IVBUK", "VCUK", "IVDUK", "VK", "PR", "PRK"
+                                                            "IIIBUK", "IVAK", "IVBK", "IVCK", "IVDK", "IVAUK", "IVBUK", "IVCUK", "IVDUK", "VK", "PR", "PRK"
                                                         };
 
         /// <summary>
@@ -126,9 +131,9 @@ namespace Srednicomierz
         public static readonly List<string> RebneRod = new List<string>
                                                            {
                                                                "IA", "IB", "IC", "IIA", "IIB", "IIC", "IID", "IIAU", "IIBU", "IICU", "IIDU", "IIIA", "IIIB", "IIIAU",
-                                          "IIIBU", "IVA", "IVB", "IVC", "IVD", "IVAU", "IVBU", "VCU", "IVDU", "V",
+                                          "IIIBU", "IVA", "IVB", "IVC", "IVD", "IVAU", "IVBU", "IVCU", "IVDU", "V",
                                           "IAK", "IBK", "ICK", "IIAK", "IIBK", "IICK", "IIDK", "IIAUK", "IIBUK", "IICUK", "IIDUK", "IIIAK", "IIIBK", "IIIAUK",
-                                          "IIIBUK", "IVAK", "IVBK", "IVCK", "IVDK", "IVAUK", "IVBUK", "VCUK", "IVDUK", "VK"
+                                          "IIIBUK", "IVAK", "IVBK", "IVCK", "IVDK", "IVAUK", "IVBUK", "IVCUK", "IVDUK", "VK"
                                                            };
 
         public static readonly List<string> PrzedrebneRod = new List<string> { "TWP", "TWN", "TPP", "TPN", "TWPK", "TWNK", "TPPK", "TPNK", "CP-P", "CP-PK" };

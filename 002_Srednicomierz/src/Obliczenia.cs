@@ -645,8 +645,8 @@ namespace Srednicomierz
 
     /// <summary>
     /// This moves the trees of one address and status to a new address. An old address that has no
-    /// area for this status makes adOld null, which is then removed as a no-op and passed on as
-    /// null.
+    /// area for this status makes adOld null, which is then removed as a no-op; the errors are
+    /// found by the old address itself.
     /// </summary>
     public void KorygujAdresLesny(string adresOld, string grCzyn, string adresNew, StandingTreesStatus status)
     {
@@ -707,7 +707,7 @@ namespace Srednicomierz
           }
         }
         //Podmiana starych adresów lesnych błedów
-        PodmienAdresNaListachBledow(adOld, adNew, inneSzacunki);
+        PodmienAdresNaListachBledow(adresOld, adNew, inneSzacunki);
       }
     }
 
@@ -721,13 +721,13 @@ namespace Srednicomierz
     }
     /// <summary>
     /// Only the diameter-class, diameter-range and height-range errors are re-addressed. Errors are
-    /// matched by address alone, ignoring status. Species-height errors are rebuilt by the next
-    /// estimate pass.
+    /// matched by the old address and the new area's status, the status of the trees moved.
+    /// Species-height errors are rebuilt by the next estimate pass.
     /// </summary>
-    private void PodmienAdresNaListachBledow(Obszar adresOld, Obszar adresNew, bool inneSzacunki)
+    private void PodmienAdresNaListachBledow(string adresOld, Obszar adresNew, bool inneSzacunki)
     {
       List<BladPiersnicaKlasa> bpkTMP =
-           _lstBladPiersnicaKlasa.Cast<BladPiersnicaKlasa>().Where(err => err.adres_lesny == adresOld.AdresLesny).ToList();
+           _lstBladPiersnicaKlasa.Cast<BladPiersnicaKlasa>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
 
       if (inneSzacunki)
       {
@@ -746,7 +746,7 @@ namespace Srednicomierz
       }
 
       List<BladPiersnicaZakres> bpzTMP =
-          _lstBladPiersnicaZakres.Cast<BladPiersnicaZakres>().Where(err => err.adres_lesny == adresOld.AdresLesny).ToList();
+          _lstBladPiersnicaZakres.Cast<BladPiersnicaZakres>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
       if (inneSzacunki)
       {
         foreach (BladPiersnicaZakres bpz in bpzTMP)
@@ -763,7 +763,7 @@ namespace Srednicomierz
         }
       }
       List<BladWysokoscZakres> bwzTMP =
-          _lstBladWysokoscZakres.Cast<BladWysokoscZakres>().Where(err => err.adres_lesny == adresOld.AdresLesny).ToList();
+          _lstBladWysokoscZakres.Cast<BladWysokoscZakres>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
       if (inneSzacunki)
       {
         foreach (BladWysokoscZakres bwz in bwzTMP)

@@ -964,12 +964,13 @@ namespace Srednicomierz
 
                 int masaMain = 0;
                 bool akcjaService = false;
+                var lstPominiete = new List<PiersnicaRod>();
 
                 foreach (PiersnicaRod p10 in lstP)
                 {
                     // If the number is already used in a range, the user is asked, and "No" skips
-                    // only this piece. The piece still counts toward the header count and is still
-                    // removed from the caliper below.
+                    // only this piece. The piece still counts toward the header count, but it stays
+                    // on the caliper and in the list below.
                     if (BZakresDic.NrExist(uid, p10.Id))
                     {
                         var msg = BZakresDic.ManyNumbersMessage(uid, p10.Id);
@@ -980,6 +981,7 @@ namespace Srednicomierz
 
                             if (res == DialogResult.No)
                             {
+                                lstPominiete.Add(p10);
                                 continue;
                             }
                         }
@@ -1091,12 +1093,16 @@ namespace Srednicomierz
                 }
                 proxy.UpdateRodHeadQuantity(uid, masaMain);
 
+                // Committed before anything leaves the caliper, so a failed save loses no piece.
+                proxy.CommitTransaction();
+
                 var lstUsuniecia = new List<DeleteInfo>();
 
                 // Removal from the caliper is done once per distinct (address, status, piece or
                 // stack) key. The piece leaves the in-memory list whether or not the caliper
-                // removal succeeds.
-                foreach (PiersnicaRod piersnicaRod in lstP)
+                // removal succeeds. Skipped pieces come first: their key is kept off the caliper
+                // removal, since it would take them too, and they stay in the list.
+                foreach (PiersnicaRod piersnicaRod in lstPominiete.Concat(lstP.Except(lstPominiete)))
                 {
                     DeleteInfo di = new DeleteInfo();
 
@@ -1111,6 +1117,12 @@ namespace Srednicomierz
                     else
                     {
                         di.SztukaStos = 1;
+                    }
+
+                    if (lstPominiete.Contains(piersnicaRod))
+                    {
+                        lstUsuniecia.Add(di);
+                        continue;
                     }
 
                     // DeleteInfo is passed as its own equality comparer, so duplicate keys count
@@ -1134,8 +1146,6 @@ namespace Srednicomierz
                     _lstRodLista.Remove(rodLista);
                 }
 
-                proxy.CommitTransaction();
-
                 // The result is true only when at least one piece reached the insert. If every
                 // piece was skipped it is false even after the commit.
                 akcja = akcjaService;
@@ -1144,8 +1154,8 @@ namespace Srednicomierz
             {
                 akcja = false;
 
-                // Database writes are rolled back on failure, but caliper and in-memory removals
-                // done before the exception are not undone.
+                // Database writes are rolled back on failure. The caliper and in-memory removals
+                // come only after the commit, so a removal that fails leaves the saved pieces.
                 if (proxy.InTransaction())
                 {
                     proxy.RollbackTransaction();

@@ -53,15 +53,16 @@ namespace Srednicomierz
 		{
 			this.Bledny = false;
 			string[] adres = adresLesny.Split('-');
-			this.AdresLesny = adresLesny;
-			// When the address splits into three or more dash parts, these values replace what the
-			// setter stored.
+			// An address of three or more dash parts is split on the dashes; any other goes through
+			// the setter's fixed columns.
 			if (adres.Length > 2)
 			{
 				_o = adres[0].Trim().PadRight(6, ' ');
 				_p = adres[1].PadRight(4, ' ');
 				_w = adres[2];
 			}
+			else
+				this.AdresLesny = adresLesny;
 			this.RP = status;
 			// Ids start at 1 and grow by one with each instance for the whole process run.
 			this.Oid = ObszarRod._increment++;

@@ -458,6 +458,7 @@ namespace Srednicomierz
                 // Selects the first row so the toolbar and context menu match it from the start.
                 Row dataRow = gridMain.DataRows[0];
                 RowSelect(dataRow);
+                gridMain.SelectedRow = dataRow;
             }
 
             Cursor.Current = Cursors.Default;
@@ -978,6 +979,7 @@ namespace Srednicomierz
                     {
                         Cursor.Current = Cursors.Default;
                         _log.Warn(ex);
+                        Reco.MessageBoxEx.Show("Wystąpił błąd podczas próby zapisu sztuk w bazie Brakarza. " + ex.Message, Global.Title, MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
                     }
                     finally
                     {
@@ -1140,6 +1142,16 @@ namespace Srednicomierz
                 return obj.ToString();
         }
 
+        /// <summary>
+        /// Whether a row is selected; when none is, says so.
+        /// </summary>
+        private bool RowSelected()
+        {
+            if (gridMain.SelectedRow == null)
+                Reco.MessageBoxEx.Show(KomunikatBrakZaznaczRekordu, Global.Title, MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
+            return gridMain.SelectedRow != null;
+        }
+
         private String getSelectedOPW()
         {
             object obj = gridMain.SelectedRow["adres_lesny"];
@@ -1157,6 +1169,8 @@ namespace Srednicomierz
         /// </summary>
         private void miPrintErrorsAll_Click(object sender, EventArgs e)
         {
+            if (!RowSelected())
+                return;
             try
             {
                 Printers printer;
@@ -1183,7 +1197,8 @@ namespace Srednicomierz
 
         /// <summary>
         /// Unlike the error printout, the summary and notebook handlers catch nothing. A port or
-        /// printer failure propagates out of the click handler.
+        /// printer failure propagates out of the click handler. The "selected" ones ask for a row
+        /// first.
         /// </summary>
         private void miPrintSumAll_Click(object sender, EventArgs e)
         {
@@ -1195,6 +1210,8 @@ namespace Srednicomierz
 
         private void miPrintSumSel_Click(object sender, EventArgs e)
         {
+            if (!RowSelected())
+                return;
             Printers printer;
             SetPrinterPortSettings(out printer);
             Printer prnt = new Printer(printerPort, 0, 2, aftefaSpace, printer, proxy);
@@ -1214,6 +1231,8 @@ namespace Srednicomierz
 
         private void miPrintNotesSel_Click(object sender, EventArgs e)
         {
+            if (!RowSelected())
+                return;
             Printers printer;
             SetPrinterPortSettings(out printer);
             Printer prnt = new Printer(printerPort, 0, 2, aftefaSpace, printer, proxy);

@@ -232,6 +232,7 @@ namespace Srednicomierz.Bledy
                 body.Append("<tr>");
                 body.Append("<td colspan=\"4\">");
                 body.Append(blad.Header);                
+                body.Append("</td>");
                 body.Append("</tr>");
             }
             else

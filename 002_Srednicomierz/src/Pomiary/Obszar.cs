@@ -69,6 +69,7 @@ namespace Srednicomierz.Pomiary
             proxy = new RejestratorProxy();
 
             Bledny = false;
+            RP = status;
             string[] words = adresLesny.Split('-');
             AdresLesny = adresLesny;
             // With fewer than three parts, _o, _p and _w stay null and are still passed to the

@@ -53,7 +53,7 @@ namespace Srednicomierz.Wydruki
         /// <summary>
         /// Same order as PolishCharTable: entry i is the byte sent for PolishCharTable[i].
         /// </summary>
-        static readonly byte[] CIsoTable = { 161, 177, 198, 230, 202, 234, 163, 179, 209, 241, 211, 243, 215, 247, 172, 188, 175, 191 };
+        static readonly byte[] CIsoTable = { 161, 177, 198, 230, 202, 234, 163, 179, 209, 241, 211, 243, 166, 182, 172, 188, 175, 191 };
 
         static readonly char[] PolishCharTable = {'Ą','ą','Ć','ć','Ę','ę',
                             'Ł','ł','Ń','ń','Ó','ó',
@@ -404,9 +404,7 @@ namespace Srednicomierz.Wydruki
                     PrintSummarySummary(totalCount);
                     break;
                 case DocumentKind.Errors:
-                    // PrintHeader has already printed the error header for this document kind, so
-                    // the Errors report prints it twice.
-                    PrintErrorHeader();
+                    // PrintHeader has already printed the error header for this document kind.
                     if (!string.IsNullOrEmpty(number))
                     {
                         if (groupedData.ContainsKey(number))

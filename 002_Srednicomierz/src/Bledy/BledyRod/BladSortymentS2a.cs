@@ -50,7 +50,7 @@ namespace Srednicomierz.Bledy.BledyRod
 
         public override string SortymentNazwa
         {
-            get { return "S2b"; }
+            get { return "S2a"; }
         }
 
         public override string Uwagi

@@ -42,9 +42,9 @@ namespace Srednicomierz.Bledy.BledyRod
 
         public override bool SprawdzWysokoscSrednica(float wysokosc_srednica)
         {
-            // The 70–140 inclusive range applies only when the kind given to the constructor is
-            // WK. Any value passes otherwise.
-            return (rd == RodzajSrednicy.WK) ? (wysokosc_srednica >= 70f && wysokosc_srednica <= 140f) : true;
+            // The 70–140 inclusive range applies when the kind given to the constructor is DZ,
+            // the kind S3b requires. Any value passes otherwise.
+            return (rd == RodzajSrednicy.DZ) ? (wysokosc_srednica >= 70f && wysokosc_srednica <= 140f) : true;
         }
 
         public override bool SprawdzRodzajSrednicy(RodzajSrednicy rd)

@@ -28,8 +28,8 @@ namespace Srednicomierz.Bledy.BledyRod
 namespace Srednicomierz.Bledy.BledyRod
 {
     /// <summary>
-    /// List of timber record errors that raises UpdateChanged after Add, Remove, RemoveAt and
-    /// Clear, reporting whether any assortment errors and any other errors remain.
+    /// List of timber record errors that raises UpdateChanged after every change (Add, Insert,
+    /// the indexer, Remove, RemoveAt and Clear), reporting whether any assortment errors and any other errors remain.
     /// </summary>
     public class BledyRod : IList<BladBase>
     {
@@ -117,9 +117,8 @@ namespace Srednicomierz.Bledy.BledyRod
 
         public void Insert(int index, BladBase item)
         {
-            // Insert and the indexer setter change the list without raising UpdateChanged, so
-            // listeners can see stale flags until the next notifying call.
             _lstBledy.Insert(index, item);
+            CheckList();
         }
 
         public void RemoveAt(int index)
@@ -137,6 +136,7 @@ namespace Srednicomierz.Bledy.BledyRod
             set
             {
                 _lstBledy[index] = value;
+                CheckList();
             }
         }
         #endregion
