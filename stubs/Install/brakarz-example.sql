@@ -1,4 +1,4 @@
--- Example data of the Brakarz database for the start script, run after 001_Rejestrator/Brakarz.sql.
+-- Example data of the Brakarz database for the start script, run after Rejestrator/Brakarz.sql.
 -- It matches the example caliper (stubs/Caliper/example.sql); the operator is 'jan'.
 INSERT INTO Obszar VALUES (1, '123', 'a', 5, 'SO', 30);
 INSERT INTO Raptularz VALUES (100, 1, strftime('%Y', 'now'), 'IA', 0), (101, 1, strftime('%Y', 'now'), 'TWP', 0);

@@ -1,5 +1,5 @@
 -- The Brakarz database in its plainest form: the tables and columns that RejestratorProxy reads
--- and writes. A database is made with:  sqlite3 Brakarz.sdf < 001_Rejestrator/Brakarz.sql
+-- and writes. A database is made with:  sqlite3 Brakarz.sdf < Rejestrator/Brakarz.sql
 
 -- Forest areas and the stand-estimate diaries (Szacunki)
 CREATE TABLE Obszar (Id_obszaru INTEGER PRIMARY KEY, Oddzial TEXT, Pododdzial TEXT, Wydzielenie INTEGER, Gatunek TEXT, Piersnica INTEGER);
