@@ -19,15 +19,15 @@ namespace Rejestrator
                 if (File.Exists(path))
                 {
                     Assembly assembly = Assembly.LoadFrom(new FileInfo(path).FullName);
-                    foreach (Type type2 in assembly.GetTypes())
+                    foreach (Type type in assembly.GetTypes())
                     {
                         // The first type exposing a public PasswordHash method wins; GetMethod
                         // throws AmbiguousMatchException if that name is overloaded.
-                        MethodInfo method = type2.GetMethod("PasswordHash");
+                        MethodInfo method = type.GetMethod("PasswordHash");
                         if (method != null)
                         {
                             // Arguments are the database file name and true, in that order.
-                            return (string) method.Invoke(type2, new object[] { dbFileName, true });
+                            return (string) method.Invoke(type, new object[] { dbFileName, true });
                         }
                     }
                 }
@@ -45,7 +45,7 @@ namespace Rejestrator
             get
             {
                 // Opened read-only under HKLM; a missing key means the program is not installed.
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Apps\Brakarz", false);
+                RegistryKey key = Registry.LocalMachine.OpenSubKey(REG_KEY_DB_DIRECTORY, false);
                 if (key != null)
                 {
                     // Returns null when FlashDir is absent; a non-string value makes the cast

@@ -61,8 +61,7 @@ namespace Rejestrator.BaseManagement
                     //utworzenie instancji, jeżeli jej nie ma
                     if ((_db == null) || (_db._con == null))
                     {
-                        Database db = new Database();
-                        return db;
+                        return new Database();
                     }
                     else
                     {
@@ -115,7 +114,7 @@ namespace Rejestrator.BaseManagement
         /// </summary>
         public bool InTransaction
         {
-            get { return ((_db._tran == null) ? false : true); }
+            get { return _db._tran != null; }
         }
         /// <summary>
         /// Zwraca połączenie
@@ -539,10 +538,10 @@ namespace Rejestrator.BaseManagement
 
 			try
 			{
-                String str = BaseSettings.DATA_SOURCE + "\\" + dbFileName;
-                String password = BaseSettings.CallPasswordHash(str.ToLower());
+                String dbPath = BaseSettings.DATA_SOURCE + "\\" + dbFileName;
+                String password = BaseSettings.CallPasswordHash(dbPath.ToLower());
 
-                String connection = String.Format(@"Data Source={0};Password={1};Persist Security Info=True;", str, password);
+                String connection = String.Format(@"Data Source={0};Password={1};Persist Security Info=True;", dbPath, password);
 
                 _con = new SqlCeConnection(connection);
                 _db = this;
@@ -572,7 +571,7 @@ namespace Rejestrator.BaseManagement
         {
             SqlCeCommand command = _db.Connection.CreateCommand();
 
-            command.CommandText = sql.ToString();
+            command.CommandText = sql;
 
             SqlCeDataAdapter da = new SqlCeDataAdapter(command);
 
