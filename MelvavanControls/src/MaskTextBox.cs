@@ -226,7 +226,7 @@ namespace Melvavan.Controls
 
             if (this._mask != null && this._mask.Length > 0)
             {
-                if (e.KeyValue == 32)    // Space
+                if (e.KeyCode == Keys.Space)
                 {
                     e.Handled = true;
                     return;
@@ -243,12 +243,12 @@ namespace Melvavan.Controls
                                 // jumps over the separator.
                                 if (!this._field_separators_pos.Contains(position - 1))
                                 {
-                                    array[position - 1] = Convert.ToChar(" ");
+                                    array[position - 1] = ' ';
                                     position--;
                                 }
                                 else
                                 {
-                                    array[position - 2] = Convert.ToChar(" ");
+                                    array[position - 2] = ' ';
                                     position = position - 2;
                                 }
                             }
@@ -283,11 +283,11 @@ namespace Melvavan.Controls
                                 {
                                     if (!this._field_separators_pos.Contains(j))
                                     {
-                                        array[j] = Convert.ToChar(" ");
+                                        array[j] = ' ';
                                     }
                                     else
                                     {
-                                        array[j + 1] = Convert.ToChar(" ");
+                                        array[j + 1] = ' ';
                                     }
                                 }
                             }
