@@ -29,15 +29,11 @@ namespace Srednicomierz
 
         public static double GetFreeMemory()
         {
-            double size = 0;
             MemoryStatStruct memStatus;
             GlobalMemoryStatus(out memStatus);
             // Reports available virtual address space in MB, not physical memory, e.g. 33554432
             // bytes gives 32.0.
-            size = memStatus.AvailableVirtual / (1024.0 * 1024.0);
-
-
-            return size;
+            return memStatus.AvailableVirtual / (1024.0 * 1024.0);
         }
     }
 }

@@ -12,18 +12,14 @@ namespace Srednicomierz
         {
             Rejestrator.RejestratorProxy db = new Rejestrator.RejestratorProxy();
             // Two callers reading the same maximum get the same number.
-            var id = db.GetMaxRODNr() + 1;
-
-            return id;
+            return db.GetMaxRODNr() + 1;
         }
 
         public static int? NrSztRod()
         {
             Rejestrator.RejestratorProxy db = new Rejestrator.RejestratorProxy();
             // Returns the current maximum unchanged, not incremented like Id().
-            var id = db.GetMaxWoodNr();
-
-            return id;
+            return db.GetMaxWoodNr();
         }
    }
 }

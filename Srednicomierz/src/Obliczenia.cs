@@ -60,7 +60,7 @@ namespace Srednicomierz
     {
       // When ClearData is false, every list is kept as it is, including the estimate and
       // transfer-error lists that are otherwise always recreated.
-      if (!(ClearData)) return;
+      if (!ClearData) return;
 
       // Clear runs first so that the old lists are emptied and nulled before fresh ones replace
       // them. Any outside reference to an old list sees it become empty.
@@ -183,10 +183,9 @@ namespace Srednicomierz
           // The device name must be at least 12 characters, or Substring throws. It is split into
           // fields of 6, 4 and 2 characters, and the first two are padded back to full width. For
           // example, "ABC   12  05" becomes "ABC   -12  -05".
-          string s = adres_lesny.Substring(0, 6).Trim().PadRight(6, ' ') +
+          adres_lesny = adres_lesny.Substring(0, 6).Trim().PadRight(6, ' ') +
                                      "-" + adres_lesny.Substring(6, 4).Trim().PadRight(4, ' ') +
                                      "-" + adres_lesny.Substring(10, 2).Trim();
-          adres_lesny = s;
         }
 
         _adresLesnyProcessing = adres_lesny;
@@ -219,10 +218,9 @@ namespace Srednicomierz
           // The CSV file name must be at least 8 characters long. It is split 4/2/2 without
           // padding, so "12345678.CSV" gives "1234-56-78". This differs from the device address
           // format.
-          string s = adres_lesny.Substring(0, 4).Trim() +
+          adres_lesny = adres_lesny.Substring(0, 4).Trim() +
                                      "-" + adres_lesny.Substring(4, 2).Trim() +
                                      "-" + adres_lesny.Substring(6, 2).Trim();
-          adres_lesny = s;
 
           _adresLesnyProcessing = adres_lesny;
           // Only the base stream is passed on. The reader built there is disposed in its own
@@ -330,7 +328,7 @@ namespace Srednicomierz
           species = array[1];
           diameter = array[2];
           height = array[3];
-          status = (StandingTreesStatus)Enum.Parse(typeof(StandingTreesStatus), array[4].ToString(), ignoreCase: true);
+          status = (StandingTreesStatus)Enum.Parse(typeof(StandingTreesStatus), array[4], ignoreCase: true);
 
           if (!ObszarExists(adres_lesny, ref obszar, status))
           {
@@ -354,7 +352,7 @@ namespace Srednicomierz
       }
       finally
       {
-        if (streamReader != null) ((IDisposable)streamReader).Dispose();
+        if (streamReader != null) streamReader.Dispose();
       }
     }
 
@@ -392,7 +390,7 @@ namespace Srednicomierz
       List<SzacunekKlupa> lst = new List<SzacunekKlupa>();
 
       var lstTMP =
-          from o in _lstObszar.Cast<Obszar>()
+          from o in _lstObszar
           where o.Bledny
           select o;
 
@@ -413,8 +411,7 @@ namespace Srednicomierz
 
     private void UstawBladWysokoscGatunek(enumOperacja wybor, List<Obszar> obszars)
     {
-      List<SzacunekKlupa> lstk = new List<SzacunekKlupa>();
-      lstk =
+      List<SzacunekKlupa> lstk =
           (from k in _lstPiersnica
            join o in _lstObszar on k.Oid equals o.Oid
            group k by new { o.IdObszaru, k.AdresLesny, o.Raptularz, o.Bledny, k.Status, o.Oid } into _grp
@@ -462,11 +459,11 @@ namespace Srednicomierz
       return obszars.Any(obszar => obszar.Oid == oid);
     }
 
-    private void UstawObszar(int oid, bool p_2)
+    private void UstawObszar(int oid, bool bledny)
     {
       foreach (Obszar o in _lstObszar.Where(obszar => obszar.Oid == oid))
       {
-        o.Bledny = p_2;
+        o.Bledny = bledny;
       }
     }
 
@@ -518,7 +515,7 @@ namespace Srednicomierz
       // with a null gr_czyn never excludes anything.
       if (wyklucz != null && wyklucz.Gr_czyn != null)
       {
-        var tmp = _lstSzacunekBaza.Cast<SzacunekBaza>().Where(b => b.Adres_lesny == wyklucz.Adres_lesny && b.Gr_czyn == wyklucz.Gr_czyn).FirstOrDefault();
+        var tmp = _lstSzacunekBaza.Where(b => b.Adres_lesny == wyklucz.Adres_lesny && b.Gr_czyn == wyklucz.Gr_czyn).FirstOrDefault();
         if (tmp != null)
           _lstSzacunekBaza.Remove(tmp);
       }
@@ -534,7 +531,6 @@ namespace Srednicomierz
       string pathXML = Settings.DEVICE_IMPORT_DIRECTORY;
       List<SzacunekKlupa> lstKlupa = null;
       List<SzacunekBaza> lstBaza = null;
-      List<SzacunekLista> lst_2 = new List<SzacunekLista>();
       // Init decides which lists survive. The cases below depend on that, for example the refresh
       // and year cases reuse the _lstSzacunekKlupa list that was kept.
       Init(operacja);
@@ -584,7 +580,7 @@ namespace Srednicomierz
                                                    k.Adres_lesny,
                                                    k.Sztuk,
                                                    k.Raptularz,
-                                                   ((b.Status == 1) ? true : k.Bledny),
+                                                   (b.Status == 1 || k.Bledny),
                                                    b.Sztuk,
                                                    b.Gr_czyn,
                                                    b.Nr_raptularza,
@@ -597,7 +593,7 @@ namespace Srednicomierz
       // A row is kept only when its activity group suits the tree status. R rows need
       // Global.Rebne, P rows need Global.Przedrebne, and either status accepts Global.Pozostale.
       // Rows without an activity group are kept only for P or R.
-      lst_2 =
+      lstSzacunek =
         (from s in lstSzacunek
          where (s.gr_czyn != null && s.StatusKlupa == StandingTreesStatus.R && Global.Rebne.Contains(s.gr_czyn.Trim())) ||
                  (s.gr_czyn != null && s.StatusKlupa == StandingTreesStatus.P && Global.Przedrebne.Contains(s.gr_czyn.Trim())) ||
@@ -606,7 +602,6 @@ namespace Srednicomierz
          select new SzacunekLista(s.id_obszaru, s.adres_lesny, s.sztuk_S, s.raptularz, s.bledny, s.sztuk_B, s.gr_czyn, s.nr_raptularza, s.status, s.zapisano, s.StatusKlupa, s.Oid)
         ).ToList();
 
-      lstSzacunek = lst_2;
       foreach (SzacunekLista item in lstSzacunek)
       {
         // Diaries already written in this session are found by Klucz and shown as saved.
@@ -632,7 +627,7 @@ namespace Srednicomierz
       {
         o.SetRaptularz();
 
-        var _lst = _lstSzacunekKlupa.Cast<SzacunekKlupa>().Where(q => q.Adres_lesny == o.AdresLesny).ToArray();
+        var _lst = _lstSzacunekKlupa.Where(q => q.Adres_lesny == o.AdresLesny).ToArray();
         if (_lst != null)
         {
           foreach (SzacunekKlupa sk in _lst)
@@ -656,8 +651,8 @@ namespace Srednicomierz
       {
 
         //szukanie starego obszaru i nowego
-        Obszar adOld = _lstObszar.Cast<Obszar>().Where(o => o.AdresLesny == adresOld && o.RP == status).FirstOrDefault();
-        Obszar adNew = _lstObszar.Cast<Obszar>().Where(o => o.AdresLesny == adresNew && o.RP == status).FirstOrDefault();
+        Obszar adOld = _lstObszar.Where(o => o.AdresLesny == adresOld && o.RP == status).FirstOrDefault();
+        Obszar adNew = _lstObszar.Where(o => o.AdresLesny == adresNew && o.RP == status).FirstOrDefault();
 
         #region Próba wyłapania niestandardowych gatunków
         //Ponieważ algorytmy degradują tylko te raptularze które są błędnie wczytane nie trzeba sprawdzać
@@ -667,7 +662,7 @@ namespace Srednicomierz
         {
           // If the old address still has estimates with another activity group, the old area stays
           // and its trees and errors are copied. Otherwise they are moved.
-          inneSzacunki = _lstSzacunekLista.Cast<SzacunekLista>().Where(s => s.adres_lesny == adresOld && s.gr_czyn != grCzyn).Count() > 0;
+          inneSzacunki = _lstSzacunekLista.Where(s => s.adres_lesny == adresOld && s.gr_czyn != grCzyn).Count() > 0;
           if (!inneSzacunki) _lstObszar.Remove(adOld);
         }
         else
@@ -686,7 +681,7 @@ namespace Srednicomierz
         if (BledyPiersnic(adresOld, status))
           adNew.Bledny = true;
 
-        var tmpObszaryPiesrnice = _lstPiersnica.Cast<Piersnica>().Where(p => p.AdresLesny == adresOld && p.Status == status).ToArray();
+        var tmpObszaryPiesrnice = _lstPiersnica.Where(p => p.AdresLesny == adresOld && p.Status == status).ToArray();
 
         if (inneSzacunki)
         {
@@ -713,8 +708,8 @@ namespace Srednicomierz
 
     private bool BledyPiersnic(string adresLesny, StandingTreesStatus status)
     {
-      int count1 = _lstBladPiersnicaKlasa.Cast<BladPiersnicaKlasa>().Where(err => err.adres_lesny == adresLesny && err.Status == status).Count();
-      int count2 = _lstBladPiersnicaZakres.Cast<BladPiersnicaZakres>().Where(err => err.adres_lesny == adresLesny && err.Status == status).Count();
+      int count1 = _lstBladPiersnicaKlasa.Where(err => err.adres_lesny == adresLesny && err.Status == status).Count();
+      int count2 = _lstBladPiersnicaZakres.Where(err => err.adres_lesny == adresLesny && err.Status == status).Count();
 
       if (count1 > 0 || count2 > 0) return true;
       return false;
@@ -727,7 +722,7 @@ namespace Srednicomierz
     private void PodmienAdresNaListachBledow(string adresOld, Obszar adresNew, bool inneSzacunki)
     {
       List<BladPiersnicaKlasa> bpkTMP =
-           _lstBladPiersnicaKlasa.Cast<BladPiersnicaKlasa>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
+           _lstBladPiersnicaKlasa.Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
 
       if (inneSzacunki)
       {
@@ -746,7 +741,7 @@ namespace Srednicomierz
       }
 
       List<BladPiersnicaZakres> bpzTMP =
-          _lstBladPiersnicaZakres.Cast<BladPiersnicaZakres>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
+          _lstBladPiersnicaZakres.Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
       if (inneSzacunki)
       {
         foreach (BladPiersnicaZakres bpz in bpzTMP)
@@ -763,7 +758,7 @@ namespace Srednicomierz
         }
       }
       List<BladWysokoscZakres> bwzTMP =
-          _lstBladWysokoscZakres.Cast<BladWysokoscZakres>().Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
+          _lstBladWysokoscZakres.Where(err => err.adres_lesny == adresOld && err.Status == adresNew.RP).ToList();
       if (inneSzacunki)
       {
         foreach (BladWysokoscZakres bwz in bwzTMP)
@@ -853,7 +848,7 @@ namespace Srednicomierz
         proxy.BeginTransaction();
         gat = new Gatunek();
         //wpisanie wszystkich niewpisanych gatunków
-        var lstg = _lstPiersnica.Cast<Piersnica>().Where(p => p.IdGatunek == null && p.AdresLesny == adres_lesny).ToList();
+        var lstg = _lstPiersnica.Where(p => p.IdGatunek == null && p.AdresLesny == adres_lesny).ToList();
         int idGatunek;
         foreach (Piersnica p in lstg)
         {
@@ -865,7 +860,7 @@ namespace Srednicomierz
         // replaces them rather than adding to them.
         proxy.DeleteFromDiary(nr_raptularza);
         proxy.DeleteFromDiarySpecies(nr_raptularza);
-        var lstd = _lstPiersnica.Cast<Piersnica>().Where(p => p.AdresLesny == adres_lesny && p.Status == rebny_przedrebny).ToList();
+        var lstd = _lstPiersnica.Where(p => p.AdresLesny == adres_lesny && p.Status == rebny_przedrebny).ToList();
         int idGatRap;
         foreach (Piersnica p in lstd)
         {
@@ -900,7 +895,7 @@ namespace Srednicomierz
       // At most the first five non-zero heights are taken, in list order. Slots without a height
       // keep the value the caller passed, which is 0.
       var l =
-        (from p in _lstPiersnica.Cast<Piersnica>()
+        (from p in _lstPiersnica
          where p.AdresLesny == Adres_lesny && p.Stopien == Stopien && p.IdGatRap == Id_gat_rap && p.Wysokosc != 0
          select p.Wysokosc).Take(5).ToList();
 
@@ -990,7 +985,7 @@ namespace Srednicomierz
 
         // Any non-height error always marks the row. A height error marks it only while height
         // controls are on.
-        _lstSzacunekLista[i].bledny = hasOtherError ? true : (hasHeightError ? ubw : false);
+        _lstSzacunekLista[i].bledny = hasOtherError || (hasHeightError && ubw);
         //nowa aktualizacja czynności
         _lstSzacunekLista[i].AktualizujCzynnosc();
       }

@@ -105,7 +105,7 @@ namespace Srednicomierz
                 {
                     // An area is marked as erroneous when any of its pieces has a general or a KJW
                     // error.
-                    obszar.Bledny = bledy ? true : bledyKjw;
+                    obszar.Bledny = bledy || bledyKjw;
                 }
             }
         }
@@ -185,23 +185,22 @@ namespace Srednicomierz
 
         private void GetCaliperData()
         {
-            string strADS = null;
+            string adresLesny = null;
 
             var lst = SrednicomierzCaliper.GetHarvestedAreaList();
             List<Artykul> lstArtykuly = PobierzArtykuly();
 
             foreach (AreaHarvested area in lst)
             {
-                strADS = area.Name;
-                if (strADS != null)
+                adresLesny = area.Name;
+                if (adresLesny != null)
                 {
                     // The caliper area name is fixed-width: 6 characters of division, 4 of
                     // subdivision, 2 of compartment, rejoined with dashes and right-padded to
                     // match the database address format. Names shorter than 12 characters throw.
-                    string adLes = strADS.Substring(0, 6).Trim().PadRight(6, ' ') + "-" + strADS.Substring(6, 4).Trim().PadRight(4, ' ') + "-" + strADS.Substring(10, 2).Trim();
-                    strADS = adLes;
+                    adresLesny = adresLesny.Substring(0, 6).Trim().PadRight(6, ' ') + "-" + adresLesny.Substring(6, 4).Trim().PadRight(4, ' ') + "-" + adresLesny.Substring(10, 2).Trim();
                 }
-                GetCaliperDataByHarvestedArea(strADS, SrednicomierzCaliper, area.Id,lstArtykuly);
+                GetCaliperDataByHarvestedArea(adresLesny, SrednicomierzCaliper, area.Id,lstArtykuly);
             }
 
             lst.Clear();
@@ -229,23 +228,23 @@ namespace Srednicomierz
             var lstRecords = caliper.GetHarvestedRecords(id);
 
 
-            foreach (RecordHarvested recordStanding in lstRecords)
+            foreach (RecordHarvested record in lstRecords)
             {
-                string rdznas = recordStanding.Assortment;
-                string gatunek = recordStanding.Species;
-                int dlugoscF = recordStanding.Len;
-                int wysokosc = recordStanding.Diameter1;
-                int szerokosc = recordStanding.Diameter2;
-                string dia = recordStanding.Dia;
-                string damage = recordStanding.Damage;
-                int bark = recordStanding.Bark;
-                int quntity = recordStanding.Quantity;
-                string comment = recordStanding.Comment;
-                int oid = recordStanding.Id;
+                string rdznas = record.Assortment;
+                string gatunek = record.Species;
+                int dlugoscF = record.Len;
+                int wysokosc = record.Diameter1;
+                int szerokosc = record.Diameter2;
+                string dia = record.Dia;
+                string damage = record.Damage;
+                int bark = record.Bark;
+                int quantity = record.Quantity;
+                string comment = record.Comment;
+                int oid = record.Id;
 
                 // The caliper status number is parsed by its text form into StandingTreesStatus.
                 // An undefined value throws here, outside the try below.
-                status = (StandingTreesStatus)Enum.Parse(typeof(StandingTreesStatus), recordStanding.Status.ToString(), true);
+                status = (StandingTreesStatus)Enum.Parse(typeof(StandingTreesStatus), record.Status.ToString(), true);
 
                 var lstBledy = new List<BladBase>();
                 var s = rdznas.Trim().ToLower();
@@ -270,7 +269,7 @@ namespace Srednicomierz
                     BladSortyment bsort;
                     BladAdres badres;
 
-                    bsort = SprawdzSortyment(recordStanding, adresLesny, status);
+                    bsort = SprawdzSortyment(record, adresLesny, status);
 
                     if (bsort != null)
                     {
@@ -278,7 +277,7 @@ namespace Srednicomierz
                     }
 
 
-                    badres = SprawdzAdres(recordStanding, adresLesny, status);
+                    badres = SprawdzAdres(record, adresLesny, status);
 
                     if (badres != null)
                     {
@@ -309,13 +308,13 @@ namespace Srednicomierz
                         lstBledy.Add(byw);
                     }
 
-                    lstAtr = DajArtykul(recordStanding, lstArtykuly);
+                    lstAtr = DajArtykul(record, lstArtykuly);
 
                     // More than one matching article is an error. No selected article is set then,
                     // because one is chosen only when exactly one matches.
                     if (lstAtr.Count > 1)
                     {
-                        lstBledy.Add(new BladArtykul(adresLesny,recordStanding.Species,recordStanding.Id.ToString(),status));   
+                        lstBledy.Add(new BladArtykul(adresLesny,record.Species,record.Id.ToString(),status));   
                     }
 
                 }
@@ -331,7 +330,7 @@ namespace Srednicomierz
                 }
                 // Assigned per record, so the area flag ends up reflecting only the last record
                 // read for it. The per-piece change handler recomputes it later.
-                obszarRod.Bledny = lstBledy.Count == 0 ? false : true;
+                obszarRod.Bledny = lstBledy.Count != 0;
 
                 Artykul artykul = null;
 
@@ -340,7 +339,7 @@ namespace Srednicomierz
                     artykul = lstAtr[0];
                 }
 
-                var piersnicaRod = new PiersnicaRod(ref obszarRod, rdznas, gatunek, dlugoscF, wysokosc, szerokosc, dia, lstBledy, oid, status, obszarRod.Oid, damage, bark, quntity, comment, set, false, lstAtr, artykul);
+                var piersnicaRod = new PiersnicaRod(ref obszarRod, rdznas, gatunek, dlugoscF, wysokosc, szerokosc, dia, lstBledy, oid, status, obszarRod.Oid, damage, bark, quantity, comment, set, false, lstAtr, artykul);
 
                 _lstRodPiersnica.Add(piersnicaRod);
                 
@@ -350,7 +349,7 @@ namespace Srednicomierz
             lstRecords.Clear();
         }
 
-        private List<Artykul> DajArtykul(RecordHarvested recordStanding , List<Artykul> lstArtykuly)
+        private List<Artykul> DajArtykul(RecordHarvested record , List<Artykul> lstArtykuly)
         {
             List<Artykul> lst = new List<Artykul>();
 
@@ -360,7 +359,7 @@ namespace Srednicomierz
 
                 // An article matches on species, assortment name and bark flag, with the length in
                 // its inclusive minimum to maximum range.
-                if (artykul.KodGatunku == recordStanding.Species  && artykul.SortymentNazwa == recordStanding.Assortment && artykul.Korowanie == recordStanding.Bark && recordStanding.Len <= artykul.DlugoscMax && recordStanding.Len >= artykul.DlugoscMin)
+                if (artykul.KodGatunku == record.Species  && artykul.SortymentNazwa == record.Assortment && artykul.Korowanie == record.Bark && record.Len <= artykul.DlugoscMax && record.Len >= artykul.DlugoscMin)
                 {
                     lst.Add(artykul);
                 }
@@ -523,11 +522,11 @@ namespace Srednicomierz
             return obszars.Any(obszar => obszar.Oid == oid);
         }
 
-        private void UstawObszar(int oid,bool p_2)
+        private void UstawObszar(int oid,bool bledny)
         {
             foreach (var obszar in _lstRodObszar.Where(obszar => obszar.Oid == oid))
             {
-                obszar.Bledny = p_2;
+                obszar.Bledny = bledny;
             }
         }
 
@@ -545,13 +544,12 @@ namespace Srednicomierz
         private List<RodBaza> DajRodBaza(RodBaza wyklucz)
         {
             List<RodBaza> rodLista = new List<RodBaza>();
-            rodLista.Clear();
             RejestratorProxy rej = new RejestratorProxy();
             DataTable tbl = rej.GetRodTable();
 
             foreach (DataRow row in tbl.Rows)
             {
-                string wyd = ((object)row["Wydzielenie"]).ToString().Trim();
+                string wyd = row["Wydzielenie"].ToString().Trim();
 
                 if (wyd.Length == 1)
                 {
@@ -563,16 +561,16 @@ namespace Srednicomierz
                         wyd = wyd + "0";
                     }
                 }
-                string adresL = (((object)row["Oddzial"]).ToString().Trim()).PadRight(6, ' ') + "-" + (((object)row["Pododdzial"]).ToString().Trim()).PadRight(4, ' ') + "-" + wyd;
+                string adresL = (row["Oddzial"].ToString().Trim()).PadRight(6, ' ') + "-" + (row["Pododdzial"].ToString().Trim()).PadRight(4, ' ') + "-" + wyd;
 
                 RodBaza rod = new RodBaza(
-                    ((object)row["Nr_poz_planu"]).ToString(),
+                    row["Nr_poz_planu"].ToString(),
                     adresL,
                     (string)row["Gr_czynnosci"],
-                    ((object)row["StatusRP"]).ToString(),
-                    ((object)row["St_trudnosci"]).ToString(),
-                    ((object)row["Wspl_zwieksz"]).ToString(),
-                    ((object)row["Kier_przychodu"]).ToString()
+                    row["StatusRP"].ToString(),
+                    row["St_trudnosci"].ToString(),
+                    row["Wspl_zwieksz"].ToString(),
+                    row["Kier_przychodu"].ToString()
                 );
                 rodLista.Add(rod);
             }
@@ -630,8 +628,6 @@ namespace Srednicomierz
             // rows without errors before rows with errors (false before true), then orders by
             // address, group and status.
             var lst1 = wynik.GroupBy(s => new { s.Oid, s.NrPozPlanu, s.AdresLesny, s.Sztuk, s.Bledny, s.GrCzyn, s.StatusKlupa, s.Kontrole, s.StTrudnosci, s.WsplZwieksz, s.KierPrzychodu, s.StatusBaza, s.Zapisano }).Where(g => g.Key.StatusKlupa == g.Key.StatusBaza || string.IsNullOrEmpty(g.Key.StatusBaza)).OrderBy(news => news.Key.Bledny).ThenBy(news => news.Key.AdresLesny).ThenBy(news => news.Key.GrCzyn).ThenBy(news => news.Key.StatusKlupa).Select(g => new RodLista( g.Key.Oid,g.Key.NrPozPlanu, g.Key.AdresLesny, g.Key.Sztuk, g.Key.Bledny, g.Key.GrCzyn, g.Key.StatusKlupa,g.Key.Zapisano, g.Key.Kontrole, g.Key.StTrudnosci, g.Key.WsplZwieksz, g.Key.KierPrzychodu, g.Key.StatusBaza)).ToList();
-
-            var lst = _lstRodPiersnica.Join(_lstRodObszar, p => p.Oid, o => o.Oid, (p, o) => new { p, o }).GroupBy(b => new { b.p.AdresLesny, b.o.Bledny, b.p.StatusRp, b.o.RP, b.o.Oid, b.p.Zapisano }, (b => b.p)).Select(g => new RodKlupa(g.Key.AdresLesny, g.Count(), g.Key.Bledny, g.Key.StatusRp, g.Key.Oid, g.Key.Zapisano)).ToList();
 
             wynik = lst1;
 
@@ -759,20 +755,20 @@ namespace Srednicomierz
             {
                 int rOid = 0;
                 
-                var oOld = _lstRodObszar.Cast<ObszarRod>().Where(o => o.Oid == oidOld).FirstOrDefault();
+                var oOld = _lstRodObszar.Where(o => o.Oid == oidOld).FirstOrDefault();
 
 
-                var oNew = _lstRodObszar.Cast<ObszarRod>().Where(o => o.AdresLesny == adresNew && o.RP == status).FirstOrDefault();
+                var oNew = _lstRodObszar.Where(o => o.AdresLesny == adresNew && o.RP == status).FirstOrDefault();
 
                 if (oNew!=null)
                 {
                     // An existing target area is reused only when its active list row is not yet
                     // saved. Otherwise a new area with the same address and status is created.
-                    var lstCop = _lstRodLista.Cast<RodLista>().Where(r => r.Oid == oNew.Oid && r.Aktywny).FirstOrDefault();
+                    var lstCop = _lstRodLista.Where(r => r.Oid == oNew.Oid && r.Aktywny).FirstOrDefault();
                     
                     if (lstCop != null)
                     {
-                        if (lstCop.Zapisano == true)
+                        if (lstCop.Zapisano)
                         {
                             oNew = null;
                         }
@@ -801,7 +797,7 @@ namespace Srednicomierz
                 // moved to the target Oid with their new address.
                 _lstRodObszar.Remove(oOld);
 
-                PiersnicaRod[] wp = _lstRodPiersnica.Cast<PiersnicaRod>().Where(p => p.Oid == oidOld).ToArray();
+                PiersnicaRod[] wp = _lstRodPiersnica.Where(p => p.Oid == oidOld).ToArray();
 
                 foreach (PiersnicaRod piersnicaRod in wp)
                 {
@@ -920,8 +916,8 @@ namespace Srednicomierz
                 WRodzajSrednicyDic rdDic = new WRodzajSrednicyDic();
                 WUszkodzeniaDic usDic = new WUszkodzeniaDic();
 
-                var lstP = _lstRodPiersnica.Where(f => f.Oid == Convert.ToInt32(oid)).ToList();
-                var lstSrednicomierzListaRod = _lstRodLista.Where(c => c.Oid == Convert.ToInt32(oid) && c.Aktywny).ToList();
+                var lstP = _lstRodPiersnica.Where(f => f.Oid == oid).ToList();
+                var lstSrednicomierzListaRod = _lstRodLista.Where(c => c.Oid == oid && c.Aktywny).ToList();
 
                 string stT = string.Empty;
                 string wspl = string.Empty;
@@ -966,14 +962,14 @@ namespace Srednicomierz
                 bool akcjaService = false;
                 var lstPominiete = new List<PiersnicaRod>();
 
-                foreach (PiersnicaRod p10 in lstP)
+                foreach (PiersnicaRod piersnicaRod in lstP)
                 {
                     // If the number is already used in a range, the user is asked, and "No" skips
                     // only this piece. The piece still counts toward the header count, but it stays
                     // on the caliper and in the list below.
-                    if (BZakresDic.NrExist(uid, p10.Id))
+                    if (BZakresDic.NrExist(uid, piersnicaRod.Id))
                     {
-                        var msg = BZakresDic.ManyNumbersMessage(uid, p10.Id);
+                        var msg = BZakresDic.ManyNumbersMessage(uid, piersnicaRod.Id);
 
                         if (!string.IsNullOrEmpty(msg))
                         {
@@ -981,21 +977,21 @@ namespace Srednicomierz
 
                             if (res == DialogResult.No)
                             {
-                                lstPominiete.Add(p10);
+                                lstPominiete.Add(piersnicaRod);
                                 continue;
                             }
                         }
                     }
 
-                    SortymentRod sortRod = new SortymentRod(p10.Sortyment);
-                    double dlugosc = p10.Dlugosc;
+                    SortymentRod sortRod = new SortymentRod(piersnicaRod.Sortyment);
+                    double dlugosc = piersnicaRod.Dlugosc;
                     // The stored bark flag is the inverse of the caliper's: Bark 0 is saved as 1
                     // and any other value as 0.
-                    int kora = p10.Bark == 0 ? 1 : 0;
+                    int kora = piersnicaRod.Bark == 0 ? 1 : 0;
                     bool potracenia = PomiaryRod.Dictionary.InitDic.Potracenia();
                     if (potracenia)
                     {
-                        if (potracenia == true && sortRod.Wielkowymiarowe == true)
+                        if (sortRod.Wielkowymiarowe)
                         {
                             // With deductions on, large-piece length is cut by 1% and floored to a
                             // multiple of 10. Example: 1234 becomes 123.4, then 122.166, floored
@@ -1006,36 +1002,36 @@ namespace Srednicomierz
                         }
                     }
                     var dlugoscFinal = Convert.ToInt32(dlugosc);
-                    var szerokosc1 = Convert.ToInt32(p10.Szerokosc);
-                    var wysokosc1 = Convert.ToInt32(p10.Wysokosc);
+                    var szerokosc1 = Convert.ToInt32(piersnicaRod.Szerokosc);
+                    var wysokosc1 = Convert.ToInt32(piersnicaRod.Wysokosc);
 
-                    if (sortRod.Wielkowymiarowe == true)
+                    if (sortRod.Wielkowymiarowe)
                     {
                         // Large pieces have both dimensions divided by 10 with integer division,
                         // so any remainder is dropped before the volume and the insert use them.
-                        szerokosc1 = Convert.ToInt32(p10.Szerokosc) / 10;
-                        wysokosc1 = Convert.ToInt32(p10.Wysokosc) / 10;
+                        szerokosc1 = Convert.ToInt32(piersnicaRod.Szerokosc) / 10;
+                        wysokosc1 = Convert.ToInt32(piersnicaRod.Wysokosc) / 10;
                     }
                     else if (sortRod.Kod.ToLower() == "s10" || sortRod.Kod.ToLower() == "s11")
                     {
-                        szerokosc1 = Convert.ToInt32(p10.Szerokosc) / 10;
+                        szerokosc1 = Convert.ToInt32(piersnicaRod.Szerokosc) / 10;
 
                     }
                     else if (sortRod.Kod.ToLower() == "s3b")
                     {
                         // For s3b the height passed to the volume is the piece count (Ilosc), not
                         // a measured height.
-                        wysokosc1 = Convert.ToInt32(p10.Ilosc);
+                        wysokosc1 = Convert.ToInt32(piersnicaRod.Ilosc);
                     }
 
                     // The lookup sets gDic's species and kind, which the volume of this piece reads.
-                    int? gatunek = gDic.Id(p10.Gatunek);
-                    int masa = Masa(dlugoscFinal, szerokosc1, wysokosc1, p10.RodzajSrednicy, sortRod, gDic);
+                    int? gatunek = gDic.Id(piersnicaRod.Gatunek);
+                    int masa = Masa(dlugoscFinal, szerokosc1, wysokosc1, piersnicaRod.RodzajSrednicy, sortRod, gDic);
                     masaMain = masaMain + masa;
 
                     // The volume is worked out before this swap. After it, a large piece is stored
                     // with its diameter in the height column and 0 in the width column.
-                    if (sortRod.Wielkowymiarowe == true)
+                    if (sortRod.Wielkowymiarowe)
                     {
                         wysokosc1 = szerokosc1;
                         szerokosc1 = 0;
@@ -1043,21 +1039,21 @@ namespace Srednicomierz
 
                     if (gatunek == null)
                     {
-                        gatunek = proxy.SaveNewForestSpecies(p10.Gatunek);
+                        gatunek = proxy.SaveNewForestSpecies(piersnicaRod.Gatunek);
                     }
 
                     string sGatunek = gatunek == null ? "null" : gatunek.ToString();
-                    int? sortyment = sDic.Id(p10.Sortyment);
+                    int? sortyment = sDic.Id(piersnicaRod.Sortyment);
                     string sSortyment = sortyment == null ? "null" : sortyment.ToString();
-                    int nr = p10.Id;
-                    string uuwaga = uDic.Id(p10.Uwaga);
+                    int nr = piersnicaRod.Id;
+                    string uuwaga = uDic.Id(piersnicaRod.Uwaga);
                     string sUWaga = uuwaga.ToLower() == "null" ? "null" : "'" + uuwaga + "'";
 
                     int? rdFin; 
 
-                    if (sortRod.Wielkowymiarowe == true || (p10.Sortyment).ToLower() == "s10" || (p10.Sortyment).ToLower() == "s11" || (p10.Sortyment).ToLower() == "s3b")
+                    if (sortRod.Wielkowymiarowe || piersnicaRod.Sortyment.ToLower() == "s10" || piersnicaRod.Sortyment.ToLower() == "s11" || piersnicaRod.Sortyment.ToLower() == "s3b")
                     {
-                        rdFin = rdDic.Id(p10.RodzajSrednicy);
+                        rdFin = rdDic.Id(piersnicaRod.RodzajSrednicy);
                     }
                     else
                     {
@@ -1067,22 +1063,22 @@ namespace Srednicomierz
                     // s3b rows are stored with length 0, height set to a tenth of the width
                     // (truncated) and width set to the count. The volume already computed is kept
                     // unchanged.
-                    if ((p10.Sortyment).ToLower() == "s3b")
+                    if (piersnicaRod.Sortyment.ToLower() == "s3b")
                     {
                         dlugoscFinal = 0;
                         wysokosc1 = (int)(szerokosc1 * 0.1);
-                        szerokosc1 = p10.Ilosc;
+                        szerokosc1 = piersnicaRod.Ilosc;
                     }
 
-                    if ((p10.Sortyment).ToLower() == "s10" || (p10.Sortyment).ToLower() == "s11")
+                    if (piersnicaRod.Sortyment.ToLower() == "s10" || piersnicaRod.Sortyment.ToLower() == "s11")
                     {
                         wysokosc1 = szerokosc1;
                         szerokosc1 = 0;
                     }
 
-                    int uart = p10.WybranyArtykul == null ? 0 : p10.WybranyArtykul.Id;
+                    int uart = piersnicaRod.WybranyArtykul == null ? 0 : piersnicaRod.WybranyArtykul.Id;
 
-                    proxy.InsertRodItem(uid, nr, 0, o, p, w, sGatunek, sSortyment, dlugoscFinal, szerokosc1, wysokosc1, rdFin, p10.IdWykonawcy, usDic.Id(p10.Uszkodzenia), kora, sUWaga, masa, 0, uart, 0);
+                    proxy.InsertRodItem(uid, nr, 0, o, p, w, sGatunek, sSortyment, dlugoscFinal, szerokosc1, wysokosc1, rdFin, piersnicaRod.IdWykonawcy, usDic.Id(piersnicaRod.Uszkodzenia), kora, sUWaga, masa, 0, uart, 0);
                     proxy.UpdateRodItemNumber(nr);
 
                     string no = "R" + String.Format("{0:00000}", uid);
@@ -1129,7 +1125,7 @@ namespace Srednicomierz
                     // as equal even though each is a new object.
                     if (!lstUsuniecia.Contains(di, di))
                     {
-                        if (SrednicomierzCaliper.RemoveHarvested(di.Adres, di.StatusRP, di.SztukaStos) == true)
+                        if (SrednicomierzCaliper.RemoveHarvested(di.Adres, di.StatusRP, di.SztukaStos))
                         {
                             lstUsuniecia.Add(di);
                             if (usunAdres)
@@ -1173,7 +1169,7 @@ namespace Srednicomierz
 
             // && binds tighter than ||, so s10 and s11 always take Masa1 whatever the diameter
             // kind, while other large pieces need "bk" or "wk" as well.
-            if ((rodzajSrednicy == "bk" || rodzajSrednicy == "wk") && sortymentRod.Wielkowymiarowe == true || (sortymentRod.Kod.ToLower() == "s10" || sortymentRod.Kod.ToLower() == "s11"))
+            if ((rodzajSrednicy == "bk" || rodzajSrednicy == "wk") && sortymentRod.Wielkowymiarowe || (sortymentRod.Kod.ToLower() == "s10" || sortymentRod.Kod.ToLower() == "s11"))
             {
                 wynik = Masa1(dlugosc, szerokosc);
             }
@@ -1200,9 +1196,7 @@ namespace Srednicomierz
             // 30, dk = 400 gives pi * 15 * 15 * 400 / 10000, about 28.27, which rounds to 28.
             double s1 = (Math.PI * (s * 0.5) * (s * 0.5) * dk) / 10000;
 
-            double s2 = Math.Round(s1);
-
-            return (int)s2;
+            return (int)Math.Round(s1);
         }
 
         private int Masa2(object ol, object oh, object os)

@@ -59,8 +59,7 @@ namespace Srednicomierz
 			int Wysokosc_4,
 			int Wysokosc_5)
 		{
-			// The doubled semicolon is an empty statement and changes nothing.
-			this._adres_lesny = Adres_lesny; ;
+			this._adres_lesny = Adres_lesny;
 			this._stopien = Stopien;
 			this._id_gat_rap = Id_gat_rap;
 			this._Klasa_1 = Klasa_1;

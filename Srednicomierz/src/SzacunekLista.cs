@@ -141,7 +141,7 @@ namespace Srednicomierz
 
             if (!bledny)
             {
-                if (id_obszaru != null && raptularz == true)
+                if (id_obszaru != null && raptularz)
                 {
                     if (sztuk_B > 0)
                     {

@@ -142,10 +142,10 @@ namespace Srednicomierz
         {
             printer = Printers.Extech_S45_iso;
 
-            string str = Melvavan.Core.Settings.PRINTER;
-            if (!string.IsNullOrEmpty(str))
+            string printerName = Melvavan.Core.Settings.PRINTER;
+            if (!string.IsNullOrEmpty(printerName))
             {
-                printer = (Printers)Enum.Parse(typeof(Printers), str, true);
+                printer = (Printers)Enum.Parse(typeof(Printers), printerName, true);
             }
 
             string com = Melvavan.Core.Settings.PRINTER_COM;

@@ -125,7 +125,7 @@ namespace Srednicomierz.Bledy
                 }
                 else
                 {
-                    lst = lstBledy.Cast<BladBase>().Where(b => b.adres_lesny == adres_lesny).ToList();
+                    lst = lstBledy.Where(b => b.adres_lesny == adres_lesny).ToList();
                 }
             }
 

@@ -168,7 +168,7 @@ namespace Srednicomierz.Pomiary
         public Piersnica(ref Obszar obszar, string sortyment, string gatunek, decimal piersnica, decimal wysokosc, int pietro, 
             ref List<BladBase> lstBlad, string id, StandingTreesStatus status, Int32 oid)
         {
-            string tmp = string.Empty;
+            string minMax = string.Empty;
             Gatunek g = new Gatunek();
 
             Id = id;
@@ -215,17 +215,17 @@ namespace Srednicomierz.Pomiary
             _wysokosc = (int)wysokosc;
             // Runs only after _stopien has been set, because the allowed height band is looked up
             // per diameter class.
-            if (!PrawidlowaWysokosc(_stopien, wysokosc, ref tmp))
+            if (!PrawidlowaWysokosc(_stopien, wysokosc, ref minMax))
             {
                 // Each later failure overwrites _kodBledu and _bladOpis, so only the last error
                 // survives on the object, while lstBlad keeps all of them.
                 _bledny = true;
                 _kodBledu = enumKodyBledow.WYSOKOSC_POZA_ZAKRESEM;
                 _bladOpis = "Wysokość poza zakresem;|Gat.;Pierśnica;Rodzaj przekroczenia;|" + gatunek + ";" + 
-                    piersnica.ToString() + ";" + tmp + ";|";
+                    piersnica.ToString() + ";" + minMax + ";|";
 
                 BladWysokoscZakres blad = new BladWysokoscZakres(_adresLesny, gatunek, piersnica, 
-                    tmp, _wysokosc, Id, Status);
+                    minMax, _wysokosc, Id, Status);
                 lstBlad.Add(blad);
 
                 // Cleared after the error is built, so the error still carries the rejected height
