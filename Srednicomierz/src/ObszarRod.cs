@@ -30,8 +30,7 @@ namespace Srednicomierz
 			get
 			{
 				// Example: O "12", P "a", W "01" gives "12    -a   -01".
-				var adres = this._o.Trim().PadRight(6, ' ') + "-" + this._p.Trim().PadRight(4, ' ') + "-" + this._w;
-				return adres;
+				return this._o.Trim().PadRight(6, ' ') + "-" + this._p.Trim().PadRight(4, ' ') + "-" + this._w;
 			}
 			private set
 			{
